@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene-held references to shared prefabs, assigned in the Inspector on the placed instance.
+/// </summary>
+public class PrefabManager : MonoBehaviour
+{
+    private static PrefabManager m_Instance = null;  // this will contain our singleton pointer.
+    public static PrefabManager Instance {
+        get {
+            if (m_Instance == null)
+                m_Instance = new GameObject("PrefabManager").AddComponent<PrefabManager>();
+            return m_Instance;
+        }
+    }
+
+    public GameObject m_BreakableShape;
+    public GameObject m_ShapeCore;
+    public GameObject m_Friendly;
+
+	// Use this for initialization
+	private void Awake()
+    {
+        m_Instance = this;
+	}
+	
+    public void OnApplicationQuit()
+    {
+        // Cleared on quit so the lazy getter does not build a new object during shutdown.
+        m_Instance = null;
+    }
+}
