@@ -5,11 +5,10 @@ using System.Xml.Serialization;
 /// Asset describing one narration line; NarrationManager receives it through Append when a trigger
 /// fires.
 /// </summary>
-public class Narration : ScriptableObject {
+public partial class Narration : ScriptableObject {
 	public float fadeAmount;
 	public float fadeTime;
 	public bool repeatableNarration = false;
-	public string label;
 
 	[HideInInspector]public bool isEditorExtended = false;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// plays.
 /// </summary>
 [System.Serializable]
-public class Narration
+public partial class Narration
 {
     [System.Serializable]
     public class Subtitle
