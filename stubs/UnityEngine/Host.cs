@@ -134,6 +134,9 @@ namespace UnityEngine
 
         internal static List<GameObject> LiveObjects() { return s_Objects.FindAll(go => go.Live); }
 
+        /// <summary>The active scene objects, in the order they were made.</summary>
+        public static List<GameObject> Objects() { return LiveObjects(); }
+
         internal static List<MonoBehaviour> Scripts()
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();

@@ -218,6 +218,11 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>() where T : Component
+        {
+            return m_Components.FindAll(c => c is T && !c.m_Destroyed).ConvertAll(c => (T)c).ToArray();
+        }
+
         public T GetComponentInChildren<T>() where T : Component
         {
             T[] all = GetComponentsInChildren<T>();
