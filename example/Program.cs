@@ -1,9 +1,11 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// The engine host's part: registers the scenes, builds the first one, then reads commands from standard
+/// The engine host's part: registers the scenes, builds the first one and runs its first frame, then reads commands from standard
 /// input, one a line, echoes each and runs frames through the engine stand-in.
 /// </summary>
 public static class Program
@@ -15,6 +17,7 @@ public static class Program
         Screen.SetResolution(1024, 768, false);
         Scenes.Register();
         Host.LoadScene(args.Length > 0 ? args[0] : "MainMenu");
+        Host.Frame();
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -26,10 +29,19 @@ public static class Program
         }
     }
 
+    static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+
+    /// <summary>Frames take their time, as the engine's do, so that replies from servers arrive in step.</summary>
     static void Frames(int n)
     {
         for (int i = 0; i < n && !Host.QuitRequested; i++)
+        {
+            int wait = (int)(Host.FrameTime * 1000 - s_Clock.ElapsedMilliseconds);
+            if (wait > 0)
+                Thread.Sleep(wait);
+            s_Clock.Restart();
             Host.Frame();
+        }
     }
 
     static void Run(string line)

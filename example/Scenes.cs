@@ -310,6 +310,9 @@ public static class Scenes
         east.AddComponent<PlayerPassedLocationCause>();
         east.AddComponent<DebugLogEffect>().debugMessage = "The player passed the east zone.";
         east.AddComponent<CameraZoomChangeEffect>().targetZoomSize = 20;
+        TestEventEffect report = east.AddComponent<TestEventEffect>();
+        report.eventType = "eastzone";
+        report.target = player;
         CrossfadeEffect crossfade = east.AddComponent<CrossfadeEffect>();
         crossfade.soundNumber = 1;
         crossfade.volumeTarget = 1;
@@ -328,6 +331,7 @@ public static class Scenes
     {
         LevelCamera(15);
         Progression(1);
+        PrefabManagerObject();
         Player(Vector3.zero);
         Fade();
         new GameObject("EndTestPlay").AddComponent<EndTestPlayScript>();
@@ -353,6 +357,7 @@ public static class Scenes
     {
         LevelCamera(20);
         Progression(0);
+        PrefabManagerObject();
         GameObject player = Player(Vector3.zero);
         Fade();
         GameObject score = new GameObject("Score");
