@@ -116,6 +116,10 @@ public static class Scenes
         sound.clip = Clip("particulars", 3);
         quad.AddComponent<PlayMovie>().audioSource = sound;
         new GameObject("MovieUI").AddComponent<MovieUI>();
+        GameObject call = Obj("CallToAction", new Vector3(4, 3, 0));
+        call.AddComponent<BoxCollider>().size = new Vector3(2, 1, 1);
+        call.AddComponent<Renderer>().sharedMaterial = new Material { color = new Color(0.2f, 0.8f, 0.2f) };
+        call.AddComponent<CallToAction>().m_URL = "http://www.nextgame.example/buy";
         Progression(0);
     }
 

@@ -150,8 +150,8 @@ public class LevelProgression : MonoBehaviour
     {
         int tiLevelProg = PlayerPrefs.GetInt(m_csLevelProgress);
         // Stores currentLevel + 1, so reaching index 2 saves 3; nothing is written unless
-        // currentLevel exceeds the stored value.
-        if (currentLevel > tiLevelProg)
+        // that exceeds the stored value.
+        if (currentLevel + 1 > tiLevelProg)
         {
             PlayerPrefs.SetInt(m_csLevelProgress, currentLevel + 1);
         }

@@ -55,6 +55,12 @@ public class OptionsMenu : MonoBehaviour
 		// once.
 		NarrationManager.Instance.m_ShowSubtitles = GUI.Toggle(m_ToggleButtonPosition, NarrationManager.Instance.m_ShowSubtitles, "Show Subtitles");
 		
+		Rect m_HardModeButtonPosition = new Rect(Screen.width / 2f - togglebuttonSize.x/2,
+					  Screen.height / 2f  - togglebuttonSize.y/2 + 60,
+					  togglebuttonSize.x, togglebuttonSize.y);
+		
+		HardMode.Instance.SetEnabled(GUI.Toggle(m_HardModeButtonPosition, HardMode.Instance.IsEnabled(), "Hard Mode"));
+		
 		
 		GUI.skin = m_GUISkin;
 		

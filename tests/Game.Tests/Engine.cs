@@ -50,6 +50,30 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    /// <summary>Clicks the middle of the control last drawn with that text, in the next frame.</summary>
+    protected static void Click(string label)
+    {
+        GUIEntry entry = GUI.Drawn.FindLast(e => e.Text == label);
+        Assert.NotNull(entry);
+        Input.Click(entry.Rect.x + entry.Rect.width / 2, entry.Rect.y + entry.Rect.height / 2);
+        Host.Frame();
+    }
+
+    protected static LevelProgression Progression(int currentLevel, params string[] levels)
+    {
+        LevelProgression progression = new GameObject("LevelProgression").AddComponent<LevelProgression>();
+        progression.levels = levels;
+        progression.currentLevel = currentLevel;
+        return progression;
+    }
+
+    /// <summary>Registers scenes that hold only their name's LevelProgression.</summary>
+    protected static void Scenes(params string[] names)
+    {
+        foreach (string name in names)
+            Host.RegisterScene(name, () => Progression(0, "level1", "level2"));
+    }
+
     /// <summary>Runs frames until the condition holds, giving replies from the server time to arrive.</summary>
     protected static void FramesUntil(Func<bool> condition)
     {
