@@ -171,7 +171,9 @@ public static class Scenes
     {
         go.transform.position = position;
         go.transform.rotation = Quaternion.Euler(90, 0, 0);
-        go.AddComponent<Rigidbody>().drag = 4;
+        Rigidbody body = go.AddComponent<Rigidbody>();
+        body.drag = 4;
+        body.angularDrag = 25;
         BreakableShape shape = go.AddComponent<BreakableShape>();
         go.GetComponent<RageSpline>().SetFillColor1(colour);
         shape.generateOnStart = true;

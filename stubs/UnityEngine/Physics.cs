@@ -19,6 +19,7 @@ namespace UnityEngine
 
         public float mass { get { return m_Mass; } set { m_Mass = value; } }
         public float drag { get { return m_Drag; } set { m_Drag = value; } }
+        public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
         public Vector3 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 

@@ -11,7 +11,7 @@ public class ShapeTests : EngineTest
     }
 
     /// <summary>A top-down camera, and a PrefabManager with a piece and a core prefab.</summary>
-    static void Level()
+    internal static void Level()
     {
         GameObject cam = Make("Main Camera", new Vector3(0, 20, 0));
         cam.tag = "MainCamera";
@@ -32,7 +32,9 @@ public class ShapeTests : EngineTest
     {
         GameObject go = Make(name, position);
         go.transform.rotation = Quaternion.Euler(90, 0, 0);
-        go.AddComponent<Rigidbody>().drag = 4;
+        Rigidbody body = go.AddComponent<Rigidbody>();
+        body.drag = 4;
+        body.angularDrag = 25;
         BreakableShape shape = go.AddComponent<BreakableShape>();
         shape.generateOnStart = shape.isRegular = true;
         shape.numberOfSides = sides;
