@@ -82,8 +82,6 @@ public class Trigger : MonoBehaviour {
 				foreach (OngoingEffect effect in this.ongoingEffects) {
 					effect.happen();
 				}
-				
-				this.activationsAllowed--;
 			}
 			else {
 				// While the causes are false, stopHappening is called on every frame, not just

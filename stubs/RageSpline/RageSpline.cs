@@ -32,7 +32,7 @@ public class RageSpline : MonoBehaviour, IRageSpline
     /// <summary>The collider's walls span this far either side of the spline's plane.</summary>
     private const float m_cfWallHalfHeight = 50.0f;
 
-    [SerializeField] private List<RageSplinePoint> m_Points;
+    [SerializeField] private List<RageSplinePoint> m_Points = new List<RageSplinePoint>();
     [SerializeField] private Color m_FillColor1 = Color.white;
     [SerializeField] private Color m_FillColor2 = Color.white;
     [SerializeField] private Color m_OutlineColor1 = Color.black;

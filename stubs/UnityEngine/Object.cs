@@ -392,13 +392,13 @@ namespace UnityEngine
         {
             for (; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly)
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly)
                         yield return f;
         }
 
         static bool IsPlainSerializable(Type t)
         {
-            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsSerializable && t != typeof(string) && !t.IsArray && !t.IsGenericType;
+            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t != typeof(string) && !t.IsArray && !t.IsGenericType;
         }
 
         /// <summary>Null serialised fields start as Unity's serializer leaves them: empty arrays, lists and strings, new plain classes.</summary>
