@@ -104,7 +104,7 @@ public static class Program
                 parts += " " + c.GetType().Name;
                 RageSpline spline = c as RageSpline;
                 if (spline != null)
-                    parts += "[" + spline.GetPointCount() + " points, " + spline.GetFillColor1() + "]";
+                    parts += "[" + spline.GetPointCount() + " points, " + (spline.GetFill() == RageSpline.Fill.None ? "no fill, " : string.Empty) + spline.GetFillColor1() + "]";
             }
             Console.WriteLine("  " + go.name + " <" + go.tag + "> at " + go.transform.position + " y " + go.transform.rotation.eulerAngles.y.ToString("F0") + ":" + parts);
         }
