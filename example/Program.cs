@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
@@ -16,7 +17,11 @@ public static class Program
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Screen.SetResolution(1024, 768, false);
         Scenes.Register();
-        Host.LoadScene(args.Length > 0 ? args[0] : "MainMenu");
+        List<string> rest = new List<string>(args);
+        bool commentary = rest.Remove("--commentary");
+        Host.LoadScene(rest.Count > 0 ? rest[0] : "MainMenu");
+        if (commentary)
+            Host.Build(() => new GameObject("Commentary").AddComponent<Commentary>().m_bEnabled = true);
         Host.Frame();
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
@@ -102,6 +107,9 @@ public static class Program
                 if (c is Transform)
                     continue;
                 parts += " " + c.GetType().Name;
+                AudioSource sound = c as AudioSource;
+                if (sound != null && sound.isPlaying)
+                    parts += "[playing " + sound.clip.name + " at " + sound.volume.ToString("F2") + "]";
                 RageSpline spline = c as RageSpline;
                 if (spline != null)
                     parts += "[" + spline.GetPointCount() + " points, " + (spline.GetFill() == RageSpline.Fill.None ? "no fill, " : string.Empty) + spline.GetFillColor1() + "]";

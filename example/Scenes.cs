@@ -212,6 +212,8 @@ public static class Scenes
         player.AddComponent<PlayerSpawning>();
         player.AddComponent<DashTail>().m_TrailPrefab = s_TrailPrefab;
         player.AddComponent<AudioSource>();
+        player.AddComponent<WallCollisionSound>().sounds = new AudioClip[] { Clip("thud", 0.3f), Clip("bump", 0.3f) };
+        player.AddComponent<CorpseCollisionSound>().sounds = new AudioClip[] { Clip("crunch", 0.3f) };
         GameObject attack = Obj("AttackTrigger", position, player.transform);
         attack.AddComponent<SphereCollider>().radius = 8;
         attack.GetComponent<SphereCollider>().isTrigger = true;
@@ -284,16 +286,19 @@ public static class Scenes
         GameObject player = Player(Vector3.zero);
 
         Node[] nodes = new Node[4];
-        Vector3[] corners = { new Vector3(15, 0, 10), new Vector3(25, 0, 10), new Vector3(25, 0, 20), new Vector3(15, 0, 20) };
+        Vector3[] corners = { new Vector3(10, 0, 8), new Vector3(18, 0, 8), new Vector3(18, 0, 16), new Vector3(10, 0, 16) };
         for (int i = 0; i < 4; ++i)
             nodes[i] = Obj("Node", corners[i]).AddComponent<Node>();
         for (int i = 0; i < 4; ++i)
             nodes[i].AddLink(nodes[(i + 1) % 4]);
-        Enemy(new GameObject("Enemy"), corners[0], nodes, 6);
+        Enemy(new GameObject("Enemy"), corners[0], nodes, 8);
         Friendly(new GameObject("Friendly"), new Vector3(-10, 0, 0));
         Shape(new GameObject("Block"), new Vector3(0, 0, 6), 6, 1.5f, new Color(0.8f, 0.8f, 0.2f));
 
         Zone("CheckPoint", new Vector3(0, 0, -10), new Vector3(4, 100, 4)).AddComponent<CheckPoint>();
+        GameObject wall = Obj("Wall", new Vector3(-16, 0, 0));
+        wall.tag = "Wall";
+        wall.AddComponent<BoxCollider>().size = new Vector3(1, 100, 30);
         Fade();
 
         new GameObject("LevelNarration").AddComponent<NarrationTrigger>().m_Narration =
