@@ -50,6 +50,14 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    protected static Camera MainCamera(Vector3 position, Quaternion rotation)
+    {
+        GameObject cam = Make("Main Camera", position);
+        cam.tag = "MainCamera";
+        cam.transform.rotation = rotation;
+        return cam.AddComponent<Camera>();
+    }
+
     /// <summary>Clicks the middle of the control last drawn with that text, in the next frame.</summary>
     protected static void Click(string label)
     {

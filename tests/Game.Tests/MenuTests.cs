@@ -158,9 +158,7 @@ public class MenuTests : EngineTest
         GameObject quad = null;
         Host.RegisterScene("video", () =>
         {
-            GameObject cam = new GameObject("Main Camera");
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>().orthographicSize = 10;
+            MainCamera(Vector3.zero, Quaternion.identity).orthographicSize = 10;
             quad = new GameObject("Movie");
             new GameObject("MovieUI").AddComponent<MovieUI>();
             movie = new MovieTexture(640, 320, 3);

@@ -10,12 +10,7 @@ public class PlayerTests : EngineTest
     {
         Host.Build(() =>
         {
-            GameObject cam = Make("Main Camera", new Vector3(0, 20, 0));
-            cam.tag = "MainCamera";
-            cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-            cam.AddComponent<Camera>();
-            PrefabManager prefabs = new GameObject("PrefabManager").AddComponent<PrefabManager>();
-            prefabs.m_ShapeCore = Host.Prefab("Core");
+            ShapeTests.Level();
             m_Player = ShapeTests.Player(Vector3.zero);
             m_Player.m_RotateSpeed = 360;
             m_Player.m_NewControls = newControls;

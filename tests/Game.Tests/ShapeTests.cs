@@ -13,10 +13,7 @@ public class ShapeTests : EngineTest
     /// <summary>A top-down camera, and a PrefabManager with a piece and a core prefab.</summary>
     internal static void Level()
     {
-        GameObject cam = Make("Main Camera", new Vector3(0, 20, 0));
-        cam.tag = "MainCamera";
-        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-        cam.AddComponent<Camera>();
+        MainCamera(new Vector3(0, 20, 0), Quaternion.Euler(90, 0, 0));
         PrefabManager prefabs = new GameObject("PrefabManager").AddComponent<PrefabManager>();
         prefabs.m_BreakableShape = Host.Prefab("Piece");
         prefabs.m_BreakableShape.AddComponent<Rigidbody>();

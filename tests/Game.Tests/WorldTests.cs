@@ -108,10 +108,7 @@ public class WorldTests : EngineTest
         CreateRain rain = null;
         Host.Build(() =>
         {
-            GameObject cam = Make("Main Camera", new Vector3(0, 20, 0));
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            controller = cam.AddComponent<CameraController>();
+            controller = MainCamera(new Vector3(0, 20, 0), Quaternion.identity).gameObject.AddComponent<CameraController>();
             controller.m_MinXPos = -10;
             controller.m_MaxXPos = 10;
             controller.m_MinZPos = -10;
@@ -159,9 +156,7 @@ public class WorldTests : EngineTest
         GameObject player = null, call = null;
         Host.Build(() =>
         {
-            GameObject cam = Make("Main Camera", new Vector3(0, 0, -10));
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
+            MainCamera(new Vector3(0, 0, -10), Quaternion.identity);
             shake = Make("Shaking", new Vector3(5, 0, 5)).AddComponent<ShakeObject>();
             core = Make("Core", Vector3.zero).AddComponent<Core>();
             GameObject zone = TriggerTests.Zone("Fader", new Vector3(50, 0, 0));
