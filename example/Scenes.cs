@@ -291,9 +291,12 @@ public static class Scenes
             nodes[i] = Obj("Node", corners[i]).AddComponent<Node>();
         for (int i = 0; i < 4; ++i)
             nodes[i].AddLink(nodes[(i + 1) % 4]);
-        Enemy(new GameObject("Enemy"), corners[0], nodes, 8);
+        GameObject enemy = Enemy(new GameObject("Enemy"), corners[0], nodes, 8);
         Friendly(new GameObject("Friendly"), new Vector3(-10, 0, 0));
         Shape(new GameObject("Block"), new Vector3(0, 0, 6), 6, 1.5f, new Color(0.8f, 0.8f, 0.2f));
+        GameObject shell = Shape(new GameObject("Shell"), new Vector3(24, 0, 12), 8, 2, new Color(0.6f, 0.2f, 0.6f));
+        shell.GetComponent<BreakableShape>().hasCore = false;
+        shell.AddComponent<SplitWhenTargetDead>().m_Target = enemy;
 
         Zone("CheckPoint", new Vector3(0, 0, -10), new Vector3(4, 100, 4)).AddComponent<CheckPoint>();
         GameObject wall = Obj("Wall", new Vector3(-16, 0, 0));

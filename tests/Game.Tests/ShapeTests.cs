@@ -122,6 +122,9 @@ public class ShapeTests : EngineTest
             }
         }
 
+        Host.Frames(110);
+        Assert.InRange(pieces[0].GetComponent<RageSpline>().GetFillColor1().g, 0.5f, 0.51f);
+
         BreakableShape cored = null;
         Host.Build(() => cored = Shape("Cored", new Vector3(0, 0, 4), 4, 1.5f, true));
         Host.Frames(20);
@@ -129,6 +132,26 @@ public class ShapeTests : EngineTest
         Host.Frame();
         Assert.True(cored == null);
         Assert.Equal(110, Score.Instance.GetScore());
+    }
+
+    [Fact]
+    public void AShapeSplitsWhenItsTargetIsGone()
+    {
+        BreakableShape shell = null;
+        GameObject target = null;
+        Host.Build(() =>
+        {
+            Level();
+            shell = Shape("Shell", Vector3.zero, 6, 2, false);
+            target = new GameObject("Target");
+            shell.gameObject.AddComponent<SplitWhenTargetDead>().m_Target = target;
+        });
+        Host.Frames(5);
+        Assert.True(shell != null);
+        Object.Destroy(target);
+        Host.Frames(3);
+        Assert.True(shell == null);
+        Assert.Equal(2, Object.FindObjectsOfType(typeof(BreakableShape)).Length);
     }
 
     [Fact]
