@@ -70,11 +70,18 @@ public class TelemetryTests : EngineTest
         Server.Stop();
         Opacity.SetLevelName("level1");
         Opacity.SubmitEvent("playerdied", 2.5f);
+        Opacity.FeedbackData feedback = new Opacity.FeedbackData { m_Email = "tester@example.com", m_Text = "Too hard" };
+        feedback.m_Measures.Add("fun", 4);
+        Opacity.SubmitFeedback(feedback);
         Host.Frames(300);
         int before = Server.Requests.Count;
         Server.Start();
 
         FramesUntil(() => Since(before, "resonance/event/submit/").Count == 1);
+        Dictionary<string, string> sent = Since(before, "resonance/feedback/submit/")[0].Fields;
+        Assert.Equal("Too hard", sent["text"]);
+        Assert.Equal("4", sent["measure_fun"]);
+        Assert.Equal("tester@example.com", Since(before, "resonance/user/setemail/")[0].Fields["email"]);
         Dictionary<string, string> init = Since(before, "resonance/session/init/")[0].Fields;
         Assert.Equal("-1", init["user_id"]);
         Assert.Equal("0.1.2", init["version_name"]);
