@@ -140,10 +140,7 @@ public class CauseTests : EngineTest
 
         Host.Frames(10);
         Assert.True(empty.check());
-        Narration line = ScriptableObject.CreateInstance<Narration>();
-        line.m_AudioClip = AudioClip.Create("line", 44100, 1, 44100, false);
-        line.m_Subtitles = new Narration.Subtitle[] { new Narration.Subtitle { Text = "Hello.", TimeOnScreen = 1 } };
-        NarrationManager.Instance.Append(line);
+        NarrationManager.Instance.Append(NarrationTests.Line("line", 1, 1, "Hello."));
         Assert.False(empty.check());
         Host.Frames(60);
         Assert.True(empty.check());

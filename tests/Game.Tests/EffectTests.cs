@@ -153,10 +153,7 @@ public class EffectTests : EngineTest
             Outcome(typeof(WinEffect), player);
         });
         Host.LoadScene("level1");
-        Narration line = ScriptableObject.CreateInstance<Narration>();
-        line.m_AudioClip = AudioClip.Create("line", 44100 * 2, 1, 44100, false);
-        line.m_Subtitles = new Narration.Subtitle[] { new Narration.Subtitle { Text = "Well done.", TimeOnScreen = 2 } };
-        NarrationManager.Instance.Append(line);
+        NarrationManager.Instance.Append(NarrationTests.Line("line", 1, 2, "Well done."));
         Host.Frame();
         Object.Destroy(player);
         Host.Frames(2);
