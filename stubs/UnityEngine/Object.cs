@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -503,7 +504,8 @@ namespace UnityEngine
             }
             if (IsPlainSerializable(t))
             {
-                object n = Activator.CreateInstance(t, true);
+                object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
                 CopyFields(v, n, map);
                 return n;
             }

@@ -81,6 +81,8 @@ public class ShapeTests : EngineTest
         Assert.Contains(new Vector2(0, 3), points);
         Assert.Equal(0.5f, spline.GetPosition(0).z);
         Assert.NotNull(shape.GetComponent<MeshCollider>());
+        GameObject copy = (GameObject)Object.Instantiate(shape.gameObject);
+        Assert.Equal(4, copy.GetComponent<RageSpline>().GetPointCount());
     }
 
     [Fact]
