@@ -132,10 +132,8 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { s_Objects.Add(go); }
 
-        internal static List<GameObject> LiveObjects() { return s_Objects.FindAll(go => go.Live); }
-
         /// <summary>The active scene objects, in the order they were made.</summary>
-        public static List<GameObject> Objects() { return LiveObjects(); }
+        public static List<GameObject> Objects() { return s_Objects.FindAll(go => go.Live); }
 
         internal static List<MonoBehaviour> Scripts()
         {

@@ -58,7 +58,7 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
-            foreach (GameObject go in Host.LiveObjects())
+            foreach (GameObject go in Host.Objects())
                 foreach (Component c in go.m_Components)
                     if (type.IsInstanceOfType(c) && !c.m_Destroyed) found.Add(c);
             return found.ToArray();
@@ -254,7 +254,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Host.LiveObjects())
+            foreach (GameObject go in Host.Objects())
                 if (go.tag == tag) return go;
             return null;
         }
@@ -264,7 +264,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in Host.LiveObjects())
+            foreach (GameObject go in Host.Objects())
                 if (go.tag == tag) found.Add(go);
             return found.ToArray();
         }
