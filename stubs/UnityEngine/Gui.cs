@@ -151,8 +151,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static float ClickX(Rect r) { return s_Click.HasValue ? s_Click.Value.x : r.x; }
-
         public static bool Button(Rect position, string text) { Add("Button", position, text, 0); return Clicked(position); }
         public static void Label(Rect position, string text) { Add("Label", position, text, 0); }
         public static void Box(Rect position, string text) { Add("Box", position, text, 0); }
@@ -167,8 +165,8 @@ namespace UnityEngine
 
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
-            float x = ClickX(position);
-            if (Clicked(position)) value = leftValue + (x - position.x) / position.width * (rightValue - leftValue);
+            Vector2? click = s_Click;
+            if (Clicked(position)) value = leftValue + (click.Value.x - position.x) / position.width * (rightValue - leftValue);
             Add("HorizontalSlider", position, string.Empty, value);
             return value;
         }
