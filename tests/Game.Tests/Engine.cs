@@ -85,7 +85,7 @@ public abstract class EngineTest : IDisposable
     /// <summary>Runs frames until the condition holds, giving replies from the server time to arrive.</summary>
     protected static void FramesUntil(Func<bool> condition)
     {
-        for (int i = 0; i < 1000 && !condition(); i++)
+        for (int i = 0; i < 5000 && !condition(); i++)
         {
             Host.Frame();
             Thread.Sleep(2);

@@ -22,7 +22,7 @@ public class MenuTests : EngineTest
         Assert.Equal(new[] { "Play", "Level Select", "Making of", "Options", "Credits", "Quit", "Our next game is on Greenlight!" },
             GUI.Drawn.FindAll(e => e.Kind == "Button").ConvertAll(e => e.Text));
         int before = Server.Requests.Count;
-        FramesUntil(() => Server.Requests.Exists(r => r.Path == "resonance/event/submit/" && r.Fields["level_name"] == "mainmenu"));
+        FramesUntil(() => Server.Requests.FindLastIndex(r => r.Path == "resonance/event/submit/" && r.Fields["level_name"] == "mainmenu") >= before);
 
         Click("Making of");
         Click("Our next game is on Greenlight!");

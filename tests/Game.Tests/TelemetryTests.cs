@@ -52,16 +52,16 @@ public class TelemetryTests : EngineTest
         Host.Build(() => new GameObject("End").AddComponent<EndTestPlayScript>());
         Host.Frames(2);
         Application.Quit();
-        FramesUntil(() => Since(before, "sessions/end").Count == 1);
-        FramesUntil(() => Since(before, "plays/end").Count == 1 && Since(before, "events/new").Count == 1 && Since(before, "levels/end").Count == 1);
+        // Other tests' requests may still arrive, so each one is found by its ids.
+        string levelPlayId = level.levelPlayId.ToString();
+        FramesUntil(() => Since(before, "sessions/end").Exists(r => r.Fields["sessionID"] == session.sessionId.ToString())
+            && Since(before, "plays/end").Exists(r => r.Fields["playID"] == play.playId.ToString())
+            && Since(before, "levels/end").Exists(r => r.Fields["levelPlayID"] == levelPlayId)
+            && Since(before, "events/new").Exists(r => r.Fields["levelPlayID"] == levelPlayId));
 
-        Dictionary<string, string> ev = Since(before, "events/new")[0].Fields;
-        Assert.Equal(level.levelPlayId.ToString(), ev["levelPlayID"]);
+        Dictionary<string, string> ev = Since(before, "events/new").Find(r => r.Fields["levelPlayID"] == levelPlayId).Fields;
         Assert.Equal("Zone", ev["target"]);
         Assert.Equal("4", ev["pos_z"]);
-        Assert.Equal(level.levelPlayId.ToString(), Since(before, "levels/end")[0].Fields["levelPlayID"]);
-        Assert.Equal(play.playId.ToString(), Since(before, "plays/end")[0].Fields["playID"]);
-        Assert.Equal(session.sessionId.ToString(), Since(before, "sessions/end")[0].Fields["sessionID"]);
     }
 
     [Fact]
@@ -77,19 +77,15 @@ public class TelemetryTests : EngineTest
         int before = Server.Requests.Count;
         Server.Start();
 
-        FramesUntil(() => Since(before, "resonance/event/submit/").Count == 1);
+        // Other tests' requests may still arrive, so the event is found by its fields.
+        System.Predicate<PlaytestServer.Request> died = r => r.Fields["event_name"] == "playerdied" && r.Fields["level_name"] == "level1" && r.Fields["measure_playerdied"] == "2.5";
+        FramesUntil(() => Since(before, "resonance/event/submit/").Exists(died) && Since(before, "resonance/feedback/submit/").Count == 1);
         Dictionary<string, string> sent = Since(before, "resonance/feedback/submit/")[0].Fields;
         Assert.Equal("Too hard", sent["text"]);
         Assert.Equal("4", sent["measure_fun"]);
         Assert.Equal("tester@example.com", Since(before, "resonance/user/setemail/")[0].Fields["email"]);
-        Dictionary<string, string> init = Since(before, "resonance/session/init/")[0].Fields;
-        Assert.Equal("-1", init["user_id"]);
-        Assert.Equal("0.1.2", init["version_name"]);
-        Dictionary<string, string> ev = Since(before, "resonance/event/submit/")[0].Fields;
-        Assert.Equal("playerdied", ev["event_name"]);
-        Assert.Equal("2.5", ev["measure_playerdied"]);
-        Assert.Equal("level1", ev["level_name"]);
+        Assert.Contains(Since(before, "resonance/session/init/"), r => r.Fields["user_id"] == "-1" && r.Fields["version_name"] == "0.1.2");
         string user = PlayerPrefs.GetString("OpacityUserID");
-        Assert.Equal(user, Since(before, "resonance/user/setsysteminfo/")[0].Fields["user_id"]);
+        Assert.Contains(Since(before, "resonance/user/setsysteminfo/"), r => r.Fields["user_id"] == user);
     }
 }
