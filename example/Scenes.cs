@@ -24,7 +24,7 @@ public static class Scenes
         Prefabs();
     }
 
-    static AudioClip Clip(string name, float seconds)
+    public static AudioClip Clip(string name, float seconds)
     {
         return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
     }
@@ -73,7 +73,7 @@ public static class Scenes
         root.AddComponent<MultiTrackController>().tracks.Add(track);
     }
 
-    static Narration MakeNarration(string label, float priority, float seconds, params string[] subtitles)
+    public static Narration MakeNarration(string label, float priority, float seconds, params string[] subtitles)
     {
         Narration narration = ScriptableObject.CreateInstance<Narration>();
         narration.name = label;

@@ -140,7 +140,7 @@ public class CauseTests : EngineTest
 
         Host.Frames(10);
         Assert.True(empty.check());
-        NarrationManager.Instance.Append(NarrationTests.Line("line", 1, 1, "Hello."));
+        NarrationManager.Instance.Append(Scenes.MakeNarration("line", 1, 1, "Hello."));
         Assert.False(empty.check());
         Host.Frames(60);
         Assert.True(empty.check());

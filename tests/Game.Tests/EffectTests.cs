@@ -144,7 +144,7 @@ public class EffectTests : EngineTest
     [Fact]
     public void WinFreezesFadesAndMovesOnOnceTheNarrationEnds()
     {
-        Scenes("level2");
+        RegisterScenes("level2");
         GameObject player = null;
         Host.RegisterScene("level1", () =>
         {
@@ -153,7 +153,7 @@ public class EffectTests : EngineTest
             Outcome(typeof(WinEffect), player);
         });
         Host.LoadScene("level1");
-        NarrationManager.Instance.Append(NarrationTests.Line("line", 1, 2, "Well done."));
+        NarrationManager.Instance.Append(Scenes.MakeNarration("line", 1, 2, "Well done."));
         Host.Frame();
         Object.Destroy(player);
         Host.Frames(2);
@@ -215,7 +215,7 @@ public class EffectTests : EngineTest
     [Fact]
     public void EpilogueFadesStopsThePlayerAndMovesOnWhileLoadFirstLevelLoadsTheCurrentLevel()
     {
-        Scenes("level2");
+        RegisterScenes("level2");
         PlayerMovementScript player = null;
         EpilogueEffect epilogue = null;
         Host.RegisterScene("level1", () =>

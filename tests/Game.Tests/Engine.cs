@@ -76,7 +76,7 @@ public abstract class EngineTest : IDisposable
     }
 
     /// <summary>Registers scenes that hold only their name's LevelProgression.</summary>
-    protected static void Scenes(params string[] names)
+    protected static void RegisterScenes(params string[] names)
     {
         foreach (string name in names)
             Host.RegisterScene(name, () => Progression(0, "level1", "level2"));

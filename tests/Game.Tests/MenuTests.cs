@@ -7,7 +7,7 @@ public class MenuTests : EngineTest
     [Fact]
     public void MainMenuPlaysTheIntroOpensItsAddressesAndHidesTheBanner()
     {
-        Scenes("intro");
+        RegisterScenes("intro");
         LevelProgression progression = null;
         Host.Build(() =>
         {
@@ -39,7 +39,7 @@ public class MenuTests : EngineTest
     [Fact]
     public void LevelSelectShowsTheUnlockedLevelsInTwoColumnsAndLoadsTheOneClicked()
     {
-        Scenes("MainMenu", "f");
+        RegisterScenes("MainMenu", "f");
         PlayerPrefs.SetInt("LevelProgress", 7);
         Host.Build(() =>
         {
@@ -59,7 +59,7 @@ public class MenuTests : EngineTest
     [Fact]
     public void OptionsSetTheVolumeSubtitlesAndHardMode()
     {
-        Scenes("MainMenu");
+        RegisterScenes("MainMenu");
         Host.Build(() => new GameObject("Options").AddComponent<OptionsMenu>());
         Host.Frame();
         GUIEntry slider = GUI.Drawn.Find(e => e.Kind == "HorizontalSlider");
@@ -113,7 +113,7 @@ public class MenuTests : EngineTest
     [Fact]
     public void ProgressionSavesTheFurthestLevelCarriesTheHardModeShapeAndEndsInTheCredits()
     {
-        Scenes("credits");
+        RegisterScenes("credits");
         List<Vector2> triangle = new List<Vector2> { new Vector2(1, 0), new Vector2(0, 1), new Vector2(-1, -1) };
         LevelProgression progression = null;
         Host.RegisterScene("level1", () => progression = Progression(0, "level1", "level2", "level3"));
@@ -152,7 +152,7 @@ public class MenuTests : EngineTest
     [Fact]
     public void CreditsGoToTheMovieWhichGoesToTheMenuWhenItEndsOrOnTwoKeys()
     {
-        Scenes("MainMenu");
+        RegisterScenes("MainMenu");
         MovieTexture movie = null;
         AudioSource sound = null;
         GameObject quad = null;

@@ -6,23 +6,6 @@ using Xunit;
 /// </summary>
 public class NarrationTests : EngineTest
 {
-    internal static AudioClip Clip(string name, float seconds)
-    {
-        return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
-    }
-
-    internal static Narration Line(string label, float priority, float seconds, params string[] subtitles)
-    {
-        Narration narration = ScriptableObject.CreateInstance<Narration>();
-        narration.label = label;
-        narration.m_AudioClip = Clip(label, seconds);
-        narration.m_Priority = priority;
-        narration.m_Subtitles = new Narration.Subtitle[subtitles.Length];
-        for (int i = 0; i < subtitles.Length; ++i)
-            narration.m_Subtitles[i] = new Narration.Subtitle { Text = subtitles[i], TimeOnScreen = seconds / subtitles.Length };
-        return narration;
-    }
-
     static string Subtitle()
     {
         return NarrationManager.Instance.guiText.text;
@@ -32,8 +15,8 @@ public class NarrationTests : EngineTest
     public void NarrationsPlayInPriorityOrderWithTheirSubtitlesInTime()
     {
         NarrationManager narrator = NarrationManager.Instance;
-        narrator.Append(Line("later", 2, 1, "A1", "A2"));
-        narrator.Append(Line("first", 1, 0.5f, "B1"));
+        narrator.Append(Scenes.MakeNarration("later", 2, 1, "A1", "A2"));
+        narrator.Append(Scenes.MakeNarration("first", 1, 0.5f, "B1"));
         Host.Frame();
         Assert.Equal("B1", Subtitle());
         Assert.Equal(4, Host.Objects().FindAll(go => go.name == "offsetText" && go.guiText.text == "B1").Count);
@@ -47,7 +30,7 @@ public class NarrationTests : EngineTest
         Assert.Equal(string.Empty, Subtitle());
 
         narrator.SetShowSubtitles(false);
-        narrator.Append(Line("hidden", 1, 0.5f, "C1"));
+        narrator.Append(Scenes.MakeNarration("hidden", 1, 0.5f, "C1"));
         Host.Frame();
         Assert.True(narrator.IsCurrentlyPlaying());
         Assert.Equal(string.Empty, Subtitle());
@@ -60,11 +43,11 @@ public class NarrationTests : EngineTest
         Host.LoadScene("level1");
         NarrationManager narrator = NarrationManager.Instance;
         AudioSource source = narrator.GetComponent<AudioSource>();
-        Narration interruptible = Line("long", 1, 10, "L1");
+        Narration interruptible = Scenes.MakeNarration("long", 1, 10, "L1");
         interruptible.m_InterruptOrAppend = true;
         narrator.Append(interruptible);
         Host.Frame();
-        narrator.Append(Line("urgent", 1, 1, "U1"));
+        narrator.Append(Scenes.MakeNarration("urgent", 1, 1, "U1"));
         Host.Frames(25);
         Assert.Equal(0.5f, source.volume, 1);
         Host.Frames(30);
@@ -72,13 +55,13 @@ public class NarrationTests : EngineTest
         Host.Frames(60);
         Assert.False(narrator.IsCurrentlyPlaying());
 
-        Narration clearing = Line("clear", 0, 0.2f, "X1");
+        Narration clearing = Scenes.MakeNarration("clear", 0, 0.2f, "X1");
         clearing.m_ClearRemainingInQueue = true;
         clearing.m_PauseBefore = true;
         clearing.m_PauseBeforeDuration = 0.5f;
         clearing.m_PauseAfter = true;
         clearing.m_PauseAfterDuration = 0.5f;
-        narrator.Append(Line("dropped", 5, 1, "D1"));
+        narrator.Append(Scenes.MakeNarration("dropped", 5, 1, "D1"));
         narrator.Append(clearing);
         Assert.Single(narrator.m_NarrationQueue);
         Host.Frames(20);
@@ -86,14 +69,14 @@ public class NarrationTests : EngineTest
         Assert.True(narrator.IsCurrentlyPlaying());
         Host.Frames(10);
         Assert.Equal("X1", Subtitle());
-        narrator.Append(Line("after", 1, 1, "Y1"));
+        narrator.Append(Scenes.MakeNarration("after", 1, 1, "Y1"));
         Host.Frames(20);
         Assert.NotEqual("Y1", Subtitle());
         Host.Frames(30);
         Assert.Equal("Y1", Subtitle());
         Host.Frames(60);
 
-        Narration again = Line("again", 1, 0.2f, "R1");
+        Narration again = Scenes.MakeNarration("again", 1, 0.2f, "R1");
         for (int i = 0; i < 3; ++i)
         {
             narrator.Append(again);
@@ -102,7 +85,7 @@ public class NarrationTests : EngineTest
             Host.Frames(15);
         }
 
-        narrator.Append(Line("paused", 1, 1, "P1"));
+        narrator.Append(Scenes.MakeNarration("paused", 1, 1, "P1"));
         Host.Frames(10);
         Input.Press("Pause");
         Host.Frames(2);
@@ -136,8 +119,8 @@ public class NarrationTests : EngineTest
             older = new GameObject("Older").AddComponent<AudioSource>();
             newer = new GameObject("Newer").AddComponent<AudioSource>();
         });
-        older.clip = Clip("older", 10);
-        newer.clip = Clip("newer", 10);
+        older.clip = Scenes.Clip("older", 10);
+        newer.clip = Scenes.Clip("newer", 10);
         older.Play();
         newer.Play();
         NarrationContainer.Instance.addSound(older);

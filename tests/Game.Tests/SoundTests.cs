@@ -21,7 +21,7 @@ public class SoundTests : EngineTest
             foreach (string name in new[] { "drums", "melody" })
             {
                 AudioSource source = new GameObject(name).AddComponent<AudioSource>();
-                source.clip = NarrationTests.Clip(name, 5);
+                source.clip = Scenes.Clip(name, 5);
                 made.Add(source);
                 track.sounds.Add(new SingleAudioTrack { sound = source, initialVolume = name == "drums" ? 1 : 0, name = name });
             }
@@ -35,7 +35,7 @@ public class SoundTests : EngineTest
     [Fact]
     public void MusicPlaysAllTracksFadesByIndexOrNameMutesAndKeepsOneController()
     {
-        Scenes("level1");
+        RegisterScenes("level1");
         List<AudioSource> sounds;
         MultiTrackController music = Music(out sounds);
         Host.Frame();
@@ -110,7 +110,7 @@ public class SoundTests : EngineTest
             zone.AddComponent<Trigger>().activateInfinitely = true;
             zone.AddComponent<PlayerLocationCause>();
             commentary = zone.AddComponent<CommentaryEffect>();
-            zone.GetComponent<AudioSource>().clip = NarrationTests.Clip("commentary", 4);
+            zone.GetComponent<AudioSource>().clip = Scenes.Clip("commentary", 4);
         });
         Host.Frames(2);
         AudioSource talk = commentary.GetComponent<AudioSource>();
@@ -138,7 +138,7 @@ public class SoundTests : EngineTest
         {
             ball = TriggerTests.Body("Ball", Vector3.zero);
             ball.AddComponent<AudioSource>();
-            ball.AddComponent<WallCollisionSound>().sounds = new[] { NarrationTests.Clip("thud", 1), NarrationTests.Clip("bump", 1) };
+            ball.AddComponent<WallCollisionSound>().sounds = new[] { Scenes.Clip("thud", 1), Scenes.Clip("bump", 1) };
             rock = TriggerTests.Body("Rock", new Vector3(0, 0, 5));
             rock.tag = "Corpse";
             wall = TriggerTests.Body("Wall", new Vector3(0, 0, -5));
@@ -159,7 +159,7 @@ public class SoundTests : EngineTest
         {
             ShapeTests.Level();
             shape = ShapeTests.Player(new Vector3(10, 0, 0)).GetComponent<BreakableShape>();
-            shape.m_wallSounds = new[] { NarrationTests.Clip("wall", 1) };
+            shape.m_wallSounds = new[] { Scenes.Clip("wall", 1) };
         });
         Host.Frame();
         MethodInfo hit = typeof(BreakableShape).GetMethod("OnCollisionEnter", BindingFlags.Instance | BindingFlags.NonPublic);
