@@ -53,9 +53,11 @@ public class PlaytestServer
             try { context = listener.GetContext(); }
             catch (Exception) { return; }
             Request request = Read(context.Request);
-            byte[] reply = Encoding.UTF8.GetBytes(Answer(request));
+            string answer = Answer(request);
+            if (answer == null) context.Response.StatusCode = 404;
+            byte[] reply = Encoding.UTF8.GetBytes(answer ?? "not found");
             lock (m_Requests) m_Requests.Add(request);
-            Console.WriteLine(request);
+            Console.WriteLine(answer == null ? "404 " + request : request.ToString());
             context.Response.ContentLength64 = reply.Length;
             context.Response.OutputStream.Write(reply, 0, reply.Length);
             context.Response.Close();
@@ -75,7 +77,8 @@ public class PlaytestServer
         return request;
     }
 
-    /// <summary>New ids for starts, "USERID:SESSIONID" for a telemetry session (a new user for -1), else "ok".</summary>
+    /// <summary>New ids for starts, "USERID:SESSIONID" for a telemetry session (a new user for -1), "ok" for the other
+    /// paths of the two servers, null for a path neither has.</summary>
     string Answer(Request request)
     {
         switch (request.Path)
@@ -89,8 +92,17 @@ public class PlaytestServer
                 if (!request.Fields.TryGetValue("user_id", out user) || user == "-1")
                     user = Interlocked.Increment(ref m_NextId).ToString();
                 return user + ":" + Interlocked.Increment(ref m_NextId);
-            default:
+            case "sessions/end":
+            case "plays/end":
+            case "levels/end":
+            case "events/new":
+            case "resonance/feedback/submit/":
+            case "resonance/user/setemail/":
+            case "resonance/user/setsysteminfo/":
+            case "resonance/event/submit/":
                 return "ok";
+            default:
+                return null;
         }
     }
 

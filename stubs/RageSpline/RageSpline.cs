@@ -38,16 +38,15 @@ public class RageSpline : MonoBehaviour, IRageSpline
     [SerializeField] private Color m_OutlineColor1 = Color.black;
     [SerializeField] private Color m_OutlineColor2 = Color.black;
     [SerializeField] private Fill m_Fill = Fill.Solid;
-    [SerializeField] private int m_VertexCount;
-    [SerializeField] private int m_PhysicsColliderCount;
 
     public int GetPointCount() { return m_Points.Count; }
     public Vector3 GetPosition(int index) { return m_Points[index].point; }
     public void SetPoint(int index, Vector3 position) { m_Points[index].point = position; }
     public void AddPoint(int index, Vector3 position) { m_Points.Insert(index, new RageSplinePoint(position, Vector3.zero, Vector3.zero, 1f, true)); }
     public void RemovePoint(int index) { m_Points.RemoveAt(index); }
-    public void SetVertexCount(int count) { m_VertexCount = count; }
-    public void SetPhysicsColliderCount(int count) { m_PhysicsColliderCount = count; }
+    /// <summary>Nothing is drawn, so the mesh's vertex and collider counts are not kept.</summary>
+    public void SetVertexCount(int count) { }
+    public void SetPhysicsColliderCount(int count) { }
     public Color GetFillColor1() { return m_FillColor1; }
     public Color GetFillColor2() { return m_FillColor2; }
     public Color GetOutlineColor1() { return m_OutlineColor1; }

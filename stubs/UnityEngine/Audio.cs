@@ -6,7 +6,7 @@ namespace UnityEngine
     {
         float m_Length;
 
-        public float length { get { return m_Length; } }
+        internal float length { get { return m_Length; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {

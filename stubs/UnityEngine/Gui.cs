@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public Material() { }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             color = source.color;
             mainTexture = source.mainTexture;
@@ -87,7 +87,6 @@ namespace UnityEngine
         public int fontSize;
         public TextAlignment alignment;
         public TextAnchor anchor;
-        public Font font;
 
         public Material material
         {
@@ -102,7 +101,7 @@ namespace UnityEngine
         public string Kind;
         public Rect Rect;
         public string Text;
-        public float Value;
+        internal float Value;
 
         public override string ToString()
         {

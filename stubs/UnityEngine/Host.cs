@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -57,8 +58,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once (the first scene; later loads happen at the end of a frame).</summary>
         public static void LoadScene(string name)
         {
-            foreach (GameObject go in s_Objects.ToArray())
-                if (go.transform.parent == null && !go.m_Keep && !go.m_Prefab) DestroyNow(go);
+            DestroyRoots(false);
             Application.loadedLevelName = name;
             Application.loadedLevel = s_SceneOrder.IndexOf(name);
             Time.timeSinceLevelLoad = 0;
@@ -66,6 +66,19 @@ namespace UnityEngine
         }
 
         internal static void RequestLoad(string name) { s_PendingLoad = name; }
+
+        /// <summary>Destroys the scene's objects, and with all those kept over loads too; prefabs stay.</summary>
+        internal static void DestroyRoots(bool all)
+        {
+            foreach (GameObject go in s_Objects.ToArray())
+                if (go.transform.parent == null && (all || !go.m_Keep) && !go.m_Prefab) DestroyNow(go);
+        }
+
+        /// <summary>Waits, at most that long, for the web requests already sent.</summary>
+        public static void WaitForRequests(float seconds)
+        {
+            SpinWait.SpinUntil(() => WWW.Pending == 0, TimeSpan.FromSeconds(seconds));
+        }
 
         /// <summary>Forgets every object, scene, routine and input, and restarts the clocks.</summary>
         public static void Reset()
@@ -256,7 +269,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void BeginFrame(float frame)
         {
@@ -310,6 +323,7 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (MonoBehaviour mb in Host.Scripts()) Host.Invoke(mb, "OnApplicationQuit", null);
+            Host.DestroyRoots(true);
             Host.QuitRequested = true;
         }
     }

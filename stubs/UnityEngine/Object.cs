@@ -11,7 +11,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        internal Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 
@@ -93,7 +93,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(); }
         public void SendMessageUpwards(string methodName) { m_GameObject.SendMessageUpwards(methodName); }
     }
@@ -121,7 +120,7 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 
-        public static ScriptableObject CreateInstance(Type type)
+        internal static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             Serializer.InitFields(so, 0);
@@ -139,8 +138,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -150,12 +147,11 @@ namespace UnityEngine
             Host.Register(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
+        internal Camera camera { get { return GetComponent<Camera>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
         /// <summary>A prefab, or a child of one, gets no messages and is not found.</summary>
@@ -205,14 +201,14 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in m_Components)
                 if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             return null;
         }
 
-        public Component GetComponent(string type)
+        internal Component GetComponent(string type)
         {
             foreach (Component c in m_Components)
                 if (c.GetType().Name == type && !c.m_Destroyed) return c;
@@ -231,7 +227,7 @@ namespace UnityEngine
         }
 
         /// <summary>Itself and its active descendants.</summary>
-        public T[] GetComponentsInChildren<T>() where T : Component
+        internal T[] GetComponentsInChildren<T>() where T : Component
         {
             List<T> found = new List<T>();
             Collect(this, found);
@@ -246,7 +242,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform) Collect(child.gameObject, found);
         }
 
-        public void SendMessageUpwards(string methodName)
+        internal void SendMessageUpwards(string methodName)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
                 Host.Send(t.gameObject, methodName, null);
@@ -279,7 +275,7 @@ namespace UnityEngine
         Vector3 m_LocalScale = Vector3.one;
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+        internal Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
         public Vector3 position
@@ -301,7 +297,7 @@ namespace UnityEngine
         }
 
 
-        public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
+        internal Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 
         /// <summary>Setting the parent keeps the world position and rotation.</summary>
         public Transform parent
@@ -344,16 +340,14 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     /// <summary>A running routine; it dies with its script.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator m_Routine;

@@ -86,7 +86,7 @@ namespace UnityEngine
         internal abstract bool LocalRaycast(Vector3 o, Vector3 d, out float t);
         internal abstract void LocalBox(out Vector3 min, out Vector3 max);
 
-        internal void WorldBounds(out Vector3 min, out Vector3 max)
+        internal virtual void WorldBounds(out Vector3 min, out Vector3 max)
         {
             Vector3 lo, hi;
             LocalBox(out lo, out hi);
@@ -123,13 +123,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
-        internal override void LocalBox(out Vector3 min, out Vector3 max) { min = m_Center - m_Size / 2; max = m_Center + m_Size / 2; }
+        internal override void LocalBox(out Vector3 min, out Vector3 max) { min = -m_Size / 2; max = m_Size / 2; }
 
         internal override bool LocalRaycast(Vector3 o, Vector3 d, out float t)
         {
@@ -141,22 +139,30 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
 
         internal override void LocalBox(out Vector3 min, out Vector3 max)
         {
             Vector3 r = new Vector3(m_Radius, m_Radius, m_Radius);
-            min = m_Center - r;
-            max = m_Center + r;
+            min = -r;
+            max = r;
+        }
+
+        /// <summary>The centre plus or minus the radius times the largest scale, whatever the rotation.</summary>
+        internal override void WorldBounds(out Vector3 min, out Vector3 max)
+        {
+            Matrix4x4 m = transform.localToWorldMatrix;
+            float scale = Math.Max(m.MultiplyVector(Vector3.right).magnitude, Math.Max(m.MultiplyVector(Vector3.up).magnitude, m.MultiplyVector(Vector3.forward).magnitude));
+            Vector3 r = Vector3.one * (m_Radius * scale);
+            min = m.MultiplyPoint(Vector3.zero) - r;
+            max = m.MultiplyPoint(Vector3.zero) + r;
         }
 
         internal override bool LocalRaycast(Vector3 o, Vector3 d, out float t)
         {
-            Vector3 oc = o - m_Center;
+            Vector3 oc = o;
             float a = Vector3.Dot(d, d), b = 2 * Vector3.Dot(oc, d), c = Vector3.Dot(oc, oc) - m_Radius * m_Radius;
             float disc = b * b - 4 * a * c;
             t = 0;
@@ -223,9 +229,7 @@ namespace UnityEngine
         public GameObject gameObject;
         public Transform transform;
         public Rigidbody rigidbody;
-        public Collider collider;
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity;
         public Vector3 impactForceSum;
     }
 
@@ -293,12 +297,10 @@ namespace UnityEngine
             Vector3 relative = (mine != null ? mine.velocity : Vector3.zero) - (theirs != null ? theirs.velocity : Vector3.zero);
             return new Collision
             {
-                gameObject = other.gameObject,
-                transform = other.transform,
+                gameObject = theirs != null ? theirs.gameObject : other.gameObject,
+                transform = theirs != null ? theirs.transform : other.transform,
                 rigidbody = theirs,
-                collider = other,
                 contacts = new ContactPoint[] { new ContactPoint { point = point } },
-                relativeVelocity = relative,
                 impactForceSum = relative * (theirs != null ? theirs.mass : 1)
             };
         }
@@ -383,7 +385,7 @@ namespace UnityEngine
             return new Vector3((local.x / (m_OrthographicSize * aspect) + 1) / 2 * Screen.width, (local.y / m_OrthographicSize + 1) / 2 * Screen.height, local.z);
         }
 
-        public Ray ScreenPointToRay(Vector3 p)
+        internal Ray ScreenPointToRay(Vector3 p)
         {
             Quaternion r = transform.rotation;
             Vector3 origin = transform.position

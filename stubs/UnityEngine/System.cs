@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         /// <summary>The GUI point (top-left origin) clicked this frame, if any.</summary>
-        public static Vector2? clickThisFrame { get; private set; }
+        internal static Vector2? clickThisFrame { get; private set; }
 
         public static bool GetButton(string name) { return s_Held.Contains(name) || s_PressedNow.Contains(name); }
         public static bool GetButtonDown(string name) { return s_Down.Contains(name); }
@@ -123,7 +123,6 @@ namespace UnityEngine
         public static string GetString(string key) { string v; return Values.TryGetValue(key, out v) ? v : string.Empty; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Debug
@@ -139,7 +138,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static int seed { set { s_Random = new System.Random(value); } }
         public static float value { get { return (float)s_Random.NextDouble(); } }
         public static float Range(float min, float max) { return min + value * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
@@ -190,7 +188,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string m_Text;
-        public TextAsset(string text) { m_Text = text; }
+        internal TextAsset(string text) { m_Text = text; }
         public string text { get { return m_Text; } }
     }
 

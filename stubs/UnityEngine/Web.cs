@@ -19,23 +19,20 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static int s_Pending;
         int m_Done;
         string m_Error;
         string m_Text = string.Empty;
 
-        public WWW(string url) : this(url, null) { }
-
-        /// <summary>A GET without a form, else a form-urlencoded POST.</summary>
+        /// <summary>A form-urlencoded POST.</summary>
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
+            Interlocked.Increment(ref s_Pending);
             Task.Run(async () =>
             {
                 try
                 {
-                    HttpResponseMessage response = form == null
-                        ? await s_Client.GetAsync(url)
-                        : await s_Client.PostAsync(url, new FormUrlEncodedContent(form.m_Fields));
+                    HttpResponseMessage response = await s_Client.PostAsync(url, new FormUrlEncodedContent(form.m_Fields));
                     m_Text = await response.Content.ReadAsStringAsync();
                     if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
@@ -45,11 +42,13 @@ namespace UnityEngine
                 }
                 if (m_Error != null) Console.WriteLine("WWW " + url + " failed: " + m_Error);
                 Volatile.Write(ref m_Done, 1);
+                Interlocked.Decrement(ref s_Pending);
             });
         }
 
-        public string url { get; private set; }
-        public bool isDone { get { return Volatile.Read(ref m_Done) == 1; } }
+        /// <summary>Requests sent and not yet answered.</summary>
+        internal static int Pending { get { return Volatile.Read(ref s_Pending); } }
+        internal bool isDone { get { return Volatile.Read(ref m_Done) == 1; } }
         public string error { get { return isDone ? m_Error : null; } }
         public string text { get { return isDone ? m_Text : string.Empty; } }
     }
