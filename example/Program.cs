@@ -32,6 +32,7 @@ public static class Program
             Console.WriteLine("> " + line);
             Run(line);
         }
+        Host.WaitForRequests(5);
     }
 
     static readonly Stopwatch s_Clock = Stopwatch.StartNew();
@@ -113,8 +114,15 @@ public static class Program
                 RageSpline spline = c as RageSpline;
                 if (spline != null)
                     parts += "[" + spline.GetPointCount() + " points, " + (spline.GetFill() == RageSpline.Fill.None ? "no fill, " : string.Empty) + spline.GetFillColor1() + "]";
+                Camera cam = c as Camera;
+                if (cam != null)
+                    parts += "[size " + cam.orthographicSize.ToString("F2") + "]";
+                Renderer renderer = c as Renderer;
+                if (renderer != null && renderer.sharedMaterial != null)
+                    parts += "[" + renderer.sharedMaterial.color + "]";
             }
-            Console.WriteLine("  " + go.name + " <" + go.tag + "> at " + go.transform.position + " y " + go.transform.rotation.eulerAngles.y.ToString("F0") + ":" + parts);
+            string scale = go.transform.localScale != Vector3.one ? " scale " + go.transform.localScale : string.Empty;
+            Console.WriteLine("  " + go.name + " <" + go.tag + "> at " + go.transform.position + " y " + go.transform.rotation.eulerAngles.y.ToString("F0") + scale + ":" + parts);
         }
     }
 }

@@ -102,7 +102,7 @@ public static class Scenes
     {
         MenuCamera();
         GameObject credits = new GameObject("Credits");
-        credits.AddComponent<GUIText>().text = "Flatland\nDesign, code and sound: the team\nThanks for playing";
+        credits.AddComponent<GUIText>().text = "Design, code and sound: the team\nThanks for playing";
         credits.AddComponent<Credits>();
         Progression(0);
     }
@@ -130,7 +130,7 @@ public static class Scenes
         play.tag = "Play";
         play.AddComponent<TestPlayScript>();
         new GameObject("IntroNarration").AddComponent<NarrationTrigger>().m_Narration =
-            MakeNarration("intro", 1, 3, "Once there was a flat land.", "Its shapes were at peace.");
+            MakeNarration("intro", 1, 3, "Once there was a quiet plane.", "Its shapes were at peace.");
         GameObject next = new GameObject("ToFirstLevel");
         next.AddComponent<Trigger>();
         next.AddComponent<NarrationQueueEmptyCause>();
@@ -380,6 +380,7 @@ public static class Scenes
         new GameObject("ScoreTimer").AddComponent<IncreaseScoreWithTime>();
 
         GameObject spawner = Obj("EnemySpawner", new Vector3(20, 0, 20));
+        spawner.transform.rotation = Quaternion.Euler(90, 0, 0);
         Trigger spawn = spawner.AddComponent<Trigger>();
         spawn.activateInfinitely = true;
         spawner.AddComponent<PeriodicActivationCause>().period = 3;

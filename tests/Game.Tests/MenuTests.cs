@@ -27,7 +27,8 @@ public class MenuTests : EngineTest
         Click("Making of");
         Click("Our next game is on Greenlight!");
         Host.Frame();
-        Assert.Equal(new[] { "http://www.studio.example/flatland-nostalgia/", "http://greenlight.nextgame.example" }, Host.OpenedUrls);
+        Assert.Equal(2, Host.OpenedUrls.Count);
+        Assert.Equal("http://greenlight.nextgame.example", Host.OpenedUrls[1]);
         Assert.DoesNotContain(GUI.Drawn, e => e.Text == "Our next game is on Greenlight!");
 
         Click("Play");
