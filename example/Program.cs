@@ -75,7 +75,7 @@ public static class Program
     }
 
     /// <summary>Clicks the middle of the control last drawn with that text, in the next frame.</summary>
-    static void ClickLabel(string label)
+    public static void ClickLabel(string label)
     {
         GUIEntry found = GUI.Drawn.FindLast(e => e.Text == label);
         if (found == null)

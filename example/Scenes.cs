@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-    static GameObject s_TrailPrefab, s_PiecePrefab, s_CorePrefab, s_FriendlyPrefab, s_EnemyPrefab, s_RaindropPrefab;
+    public static GameObject s_TrailPrefab, s_PiecePrefab, s_CorePrefab, s_FriendlyPrefab, s_EnemyPrefab, s_RaindropPrefab;
 
     public static void Register()
     {
@@ -29,7 +29,7 @@ public static class Scenes
         return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
     }
 
-    static GameObject Obj(string name, Vector3 position, Transform parent = null)
+    public static GameObject Obj(string name, Vector3 position, Transform parent = null)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
@@ -167,7 +167,7 @@ public static class Scenes
         s_RaindropPrefab.AddComponent<RainTimer>();
     }
 
-    static GameObject Shape(GameObject go, Vector3 position, int sides, float size, Color colour)
+    public static GameObject Shape(GameObject go, Vector3 position, int sides, float size, Color colour)
     {
         go.transform.position = position;
         go.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -259,7 +259,7 @@ public static class Scenes
         fade.AddComponent<Renderer>().sharedMaterial = new Material { color = new Color(0, 0, 0, 0) };
     }
 
-    static GameObject Zone(string name, Vector3 position, Vector3 size)
+    public static GameObject Zone(string name, Vector3 position, Vector3 size)
     {
         GameObject zone = Obj(name, position);
         zone.AddComponent<BoxCollider>().size = size;

@@ -25,6 +25,8 @@ namespace UnityEngine
         public static bool QuitRequested;
         /// <summary>Addresses given to Application.OpenURL, in order.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
+        /// <summary>What the stand-in caught and logged: a script's exception, a scene that could not be loaded.</summary>
+        public static readonly List<string> Errors = new List<string>();
         internal static bool InFixedStep;
 
         public static void RegisterScene(string name, Action build)
@@ -93,6 +95,7 @@ namespace UnityEngine
             s_FixedAccum = 0;
             QuitRequested = false;
             OpenedUrls.Clear();
+            Errors.Clear();
             Application.loadedLevelName = string.Empty;
             Application.loadedLevel = -1;
             Time.Reset();
@@ -213,7 +216,13 @@ namespace UnityEngine
 
         static void Report(MonoBehaviour mb, string where, Exception e)
         {
-            Debug.LogError(e.GetType().Name + " in " + mb.GetType().Name + "." + where + ": " + e.Message);
+            LogError(e.GetType().Name + " in " + mb.GetType().Name + "." + where + ": " + e.Message);
+        }
+
+        internal static void LogError(string message)
+        {
+            Errors.Add(message);
+            Debug.LogError(message);
         }
 
         internal static void Destroy(Object obj)
@@ -301,7 +310,7 @@ namespace UnityEngine
         {
             if (!Host.HasScene(name))
             {
-                Debug.LogError("Level '" + name + "' couldn't be loaded because it is not registered.");
+                Host.LogError("Level '" + name + "' couldn't be loaded because it is not registered.");
                 return;
             }
             Host.RequestLoad(name);
@@ -310,7 +319,7 @@ namespace UnityEngine
         public static void LoadLevel(int index)
         {
             string name = Host.SceneAt(index);
-            if (name == null) Debug.LogError("Level " + index + " couldn't be loaded because it is not registered.");
+            if (name == null) Host.LogError("Level " + index + " couldn't be loaded because it is not registered.");
             else Host.RequestLoad(name);
         }
 

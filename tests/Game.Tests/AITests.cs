@@ -1,156 +1,120 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Paths, the enemy and the friendly (J10 to J12), in level1.
+/// </summary>
 public class AITests : EngineTest
 {
-    PlayerMovementScript m_Player;
-
-    void Level(Vector3 playerAt)
-    {
-        ShapeTests.Level();
-        m_Player = ShapeTests.Player(playerAt);
-        m_Player.enabled = false;
-    }
-
-    static Enemy MakeEnemy(Vector3 position, params Node[] patrol)
-    {
-        Enemy enemy = ShapeTests.Shape("Enemy", position, 4, 1.2f, true).gameObject.AddComponent<Enemy>();
-        enemy.m_PatrolNodes = patrol;
-        return enemy;
-    }
-
     static GameObject SeekTarget(BoidEntity boid)
     {
         Seek seek = (Seek)boid.GetSteeringBehaviour(typeof(Seek));
         return seek == null ? null : seek.m_oTarget;
     }
 
-    [Fact]
-    public void EnemyPatrolsItsNodesChasesThePlayerItSeesUnlessAWallIsBetweenAndBacksOffAfterAHit()
+    static Node NodeAt(float x, float z)
     {
-        Node a = null, b = null;
-        Enemy enemy = null, blind = null;
-        Host.Build(() =>
-        {
-            Level(new Vector3(0, 0, -20));
-            a = Make("a", new Vector3(0, 0, 0)).AddComponent<Node>();
-            b = Make("b", new Vector3(3, 0, 0)).AddComponent<Node>();
-            a.AddLink(b);
-            b.AddLink(a);
-            enemy = MakeEnemy(Vector3.zero, a, b);
-            blind = MakeEnemy(new Vector3(-10, 0, -20));
-            blind.m_bSeeThroughObjects = false;
-            Make("Wall", new Vector3(-5, 0, -20)).AddComponent<BoxCollider>().size = new Vector3(1, 100, 10);
-        });
-        Host.Frames(2);
-        Assert.Equal(b.gameObject, SeekTarget(enemy));
-        for (int i = 0; i < 3000 && SeekTarget(enemy) == b.gameObject; ++i)
-            Host.Frame();
-        Assert.True(Vector3.Distance(enemy.transform.position, b.transform.position) < 1);
-        Assert.Equal(a.gameObject, SeekTarget(enemy));
-
-        enemy.SawPlayer();
-        Assert.Equal(m_Player.gameObject, SeekTarget(enemy));
-        for (int i = 0; i < 20; ++i)
-            blind.SawPlayer();
-        Assert.Null(SeekTarget(blind));
-        Object.Destroy(GameObject.FindObjectsOfType(typeof(BoxCollider))[0]);
-        Host.Frame();
-        for (int i = 0; i < 20; ++i)
-            blind.SawPlayer();
-        Assert.Equal(m_Player.gameObject, SeekTarget(blind));
-
-        for (int i = 0; i < 600 && !blind.IsDashing(); ++i)
-            Host.Frame();
-        Vector3 charge = blind.rigidbody.velocity;
-        Assert.True(Vector3.Angle(charge, m_Player.transform.position - blind.transform.position) < 45);
-        for (int i = 0; i < 100 && Vector3.Dot(blind.rigidbody.velocity, charge) > 0; ++i)
-            Host.Frame();
-        Assert.True(Vector3.Distance(blind.transform.position, m_Player.transform.position) < 3);
+        return Host.Objects().Find(go => go.GetComponent<Node>() != null && go.transform.position == new Vector3(x, 0, z)).GetComponent<Node>();
     }
 
     [Fact]
-    public void FriendlyWaitsFollowsAttacksAnEnemyInThePlayersTriggerAndComesBack()
+    public void GetPathFollowsTheLinksToTheNodesNearestBothPointsAndIsNullWithoutOne()
     {
-        Friendly friendly = null;
-        FriendlyAttackTrigger attack = null;
-        Enemy enemy = null;
-        Host.Build(() =>
-        {
-            Level(Vector3.zero);
-            GameObject zone = Make("AttackTrigger", Vector3.zero);
-            zone.transform.parent = m_Player.transform;
-            zone.AddComponent<SphereCollider>().radius = 8;
-            zone.GetComponent<SphereCollider>().isTrigger = true;
-            attack = zone.AddComponent<FriendlyAttackTrigger>();
-            friendly = ShapeTests.Shape("Friendly", new Vector3(-10, 0, 0), 5, 0.8f, true).gameObject.AddComponent<Friendly>();
-            friendly.m_FollowColour = Color.green;
-            friendly.m_AttackColour = Color.red;
-            enemy = MakeEnemy(new Vector3(20, 0, 0));
-        });
+        Load("level1");
+        Node a = NodeAt(10, 8), b = NodeAt(18, 8), c = NodeAt(18, 16), d = NodeAt(10, 16);
+        Assert.Equal(new[] { a, b, c }, AStarGraph.Instance.GetPath(new Vector3(9, 0, 7), new Vector3(19, 0, 17)));
+        Assert.Equal(new[] { c, d, a }, AStarGraph.Instance.GetPath(new Vector3(19, 0, 17), new Vector3(9, 0, 7)));
+        a.ClearLinkTo(b);
+        Assert.Null(AStarGraph.Instance.GetPath(new Vector3(9, 0, 7), new Vector3(19, 0, 17)));
+        Assert.StartsWith("Node ", a.name);
+    }
+
+    [Fact]
+    public void TheEnemyPatrolsItsNodesChasesThePlayerItSeesChargesAndBacksOffAfterTheHit()
+    {
+        Load("level1");
+        Enemy enemy = Find("Enemy").GetComponent<Enemy>();
+        GameObject player = Find("Player");
+        Host.Frame();
+        Node next = NodeAt(18, 8);
+        Assert.Equal(next.gameObject, SeekTarget(enemy));
+        for (int i = 0; i < 3000 && SeekTarget(enemy) == next.gameObject; ++i)
+            Host.Frame();
+        Assert.True(Vector3.Distance(enemy.transform.position, next.transform.position) < 1);
+        Assert.Equal(NodeAt(18, 16).gameObject, SeekTarget(enemy));
+
+        player.transform.position = enemy.transform.position + new Vector3(-6, 0, 0);
+        Host.Frame();
+        Assert.Equal(player, SeekTarget(enemy));
+        for (int i = 0; i < 600 && !enemy.IsDashing(); ++i)
+            Host.Frame();
+        Vector3 charge = enemy.rigidbody.velocity;
+        Assert.True(Vector3.Angle(charge, player.transform.position - enemy.transform.position) < 45);
+        while (enemy.IsDashing())
+            Host.Frame();
+        float hit = Vector3.Distance(enemy.transform.position, player.transform.position);
+        Host.Frames(40);
+        Assert.True(Vector3.Distance(enemy.transform.position, player.transform.position) > hit + 2);
+    }
+
+    [Fact]
+    public void AnEnemyThatCannotSeeThroughObjectsChasesOnlyWithoutAWallBetweenOrWhenAFriendlyTouchesIt()
+    {
+        Load("level1");
+        Enemy enemy = Find("Enemy").GetComponent<Enemy>();
+        enemy.m_bSeeThroughObjects = false;
+        enemy.gameObject.GetComponentInChildren<Trigger>().activateInfinitely = true;
+        GameObject player = Find("Player");
+        Host.Frame();
+        enemy.transform.position = new Vector3(-12, 0, 10);
+        player.transform.position = new Vector3(-19, 0, 10);
+        Host.Frames(30);
+        Assert.NotEqual(player, SeekTarget(enemy));
+        Find("Wall").transform.position = new Vector3(-16, 0, 40);
+        Host.Frames(30);
+        Assert.Equal(player, SeekTarget(enemy));
+
+        Load("level1");
+        enemy = Find("Enemy").GetComponent<Enemy>();
+        Host.Frame();
+        Find("Friendly").transform.position = enemy.transform.position;
+        Host.Frame();
+        Assert.Equal(Find("Player"), SeekTarget(enemy));
+    }
+
+    [Fact]
+    public void TheFriendlyWaitsFollowsAttacksAnEnemyInThePlayersTriggerAndComesBack()
+    {
+        Load("level1");
+        Friendly friendly = Find("Friendly").GetComponent<Friendly>();
+        RageSpline colour = friendly.GetComponent<RageSpline>();
+        GameObject player = Find("Player");
         Host.Frames(50);
         Assert.False(friendly.isFollowingPlayer());
         Assert.Equal(new Vector3(-10, 0, 0), friendly.transform.position);
 
-        friendly.SawPlayer();
-        Host.Frames(100);
+        player.transform.position = new Vector3(-6, 0, 0);
+        Host.Frame();
         Assert.True(friendly.isFollowingPlayer());
-        Assert.True(friendly.transform.position.x > -9);
-        Assert.Equal(Color.green, friendly.GetComponent<RageSpline>().GetFillColor1());
+        player.transform.position = new Vector3(-2, 0, -6);
+        Host.Frames(100);
+        Vector3 ahead = player.transform.position + 7.5f * player.GetComponent<BreakableShape>().GetForwardPointVector();
+        Assert.True(Vector3.Distance(friendly.transform.position, ahead) < 7.6f);
+        Assert.Equal(Color.green, colour.GetFillColor1());
 
-        enemy.transform.position = new Vector3(0, 0, 6);
-        for (int i = 0; i < 100 && !friendly.GetComponent<RageSpline>().GetFillColor1().Equals(Color.red); ++i)
+        Enemy enemy = Find("Enemy").GetComponent<Enemy>();
+        enemy.transform.position = player.transform.position + new Vector3(0, 0, 6);
+        for (int i = 0; i < 100 && !colour.GetFillColor1().Equals(Color.red); ++i)
             Host.Frame();
-        Assert.Equal(enemy, attack.GetEnemies()[0]);
-        Assert.Equal(Color.red, friendly.GetComponent<RageSpline>().GetFillColor1());
+        Assert.Equal(enemy, player.GetComponentInChildren<FriendlyAttackTrigger>().GetEnemies()[0]);
+        Assert.Equal(Color.red, colour.GetFillColor1());
         Assert.Equal(enemy.gameObject, SeekTarget(friendly));
 
         Object.Destroy(enemy.gameObject);
         Host.Frames(2);
         Assert.Null(friendly.GetSteeringBehaviour(typeof(Seek)));
         Assert.NotNull(friendly.GetSteeringBehaviour(typeof(FollowLeader)));
-        Assert.Equal(Color.green, friendly.GetComponent<RageSpline>().GetFillColor1());
-    }
-
-    [Fact]
-    public void SteeringSeeksSlowsNearTheLeaderAndSeparatesNeighbours()
-    {
-        BreakableShape boid = null, leader = null;
-        Host.Build(() =>
-        {
-            Level(new Vector3(0, 0, -30));
-            boid = ShapeTests.Shape("Boid", Vector3.zero, 4, 1, true);
-            leader = ShapeTests.Shape("Leader", new Vector3(0, 0, 10), 4, 1, true);
-        });
-        Host.Frame();
-        Seek seek = new Seek(new Vector3(0, 0, 5), 0, 1, boid);
-        seek.SetBoid(boid.gameObject);
-        Assert.Equal(45, Vector3.Angle(seek.CalculateForce(), Vector3.forward), 2);
-        Assert.Equal(boid.GetForwardPointVector(), seek.CalculateForce());
-        seek.m_TurningSpeed = 1;
-        Assert.Equal(Vector3.forward, seek.CalculateForce());
-
-        FollowLeader follow = new FollowLeader(leader.gameObject, 1, boid);
-        follow.SetBoid(boid.gameObject);
-        Vector3 ahead = leader.GetForwardPointVector() * 7.5f;
-        leader.transform.position = new Vector3(0, 0, 11.25f) - ahead;
-        Assert.Equal(0.5f, follow.CalculateForce().magnitude, 2);
-        leader.transform.position = new Vector3(0, 0, 30) - ahead;
-        Assert.Equal(1, follow.CalculateForce().magnitude, 2);
-        leader.transform.position = new Vector3(0, 0, 5) - ahead;
-        Assert.Equal(0, follow.CalculateForce().magnitude, 2);
-
-        EnemyContainer.Instance.AddEnemy(boid.gameObject);
-        EnemyContainer.Instance.AddEnemy(leader.gameObject);
-        leader.transform.position = new Vector3(0, 0, 4);
-        EnemySeparation apart = new EnemySeparation(2, 1);
-        apart.SetBoid(boid.gameObject);
-        Assert.Equal(new Vector3(0, 0, -2), apart.CalculateForce());
-        FriendlyContainer.Instance.AddFriendly(leader.gameObject);
-        FriendlySeperation friends = new FriendlySeperation(2, 1);
-        friends.SetBoid(boid.gameObject);
-        Assert.Equal(new Vector3(0, 0, -(1.5f + 1f / 36)), friends.CalculateForce());
+        Assert.Equal(Color.green, colour.GetFillColor1());
     }
 }

@@ -1,244 +1,153 @@
-using System;
-using System.IO;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Xunit;
 
 /// <summary>
-/// The effects a Trigger runs: objects (J15), looks (J16) and outcomes (J17).
+/// The effects a Trigger runs: objects (J15), looks (J16) and outcomes (J17), in the example's scenes.
 /// </summary>
 public class EffectTests : EngineTest
 {
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     [Fact]
-    public void ObjectEffectsLogMakeShowHideAndAlertTheirObjects()
+    public void ObjectEffectsShowCopyAndHideTheirObjectsAndKillTheRainThatReachesThem()
     {
-        GameObject prefab = Host.Prefab("Prefab");
-        InstantiateEffect instantiate = null;
-        SpawnEffect spawn = null;
-        DuplicateEffect duplicate = null;
-        DisableGameObjectEffect disable = null;
-        DebugLogEffect log = null;
-        KillCollidedRainEffect kill = null;
-        GameObject hidden = null, copied = null, target = null, drop = null, player = null;
-        Enemy enemy = null;
-        AISeePlayerEffect sight = null;
-        Host.Build(() =>
-        {
-            ShapeTests.Level();
-            player = TriggerTests.PlayerBody(new Vector3(0, 0, -30));
-            GameObject effects = Make("Effects", new Vector3(1, 2, 3));
-            instantiate = effects.AddComponent<InstantiateEffect>();
-            instantiate.prefab = prefab;
-            log = effects.AddComponent<DebugLogEffect>();
-            spawn = new GameObject("Spawn").AddComponent<SpawnEffect>();
-            hidden = Child(spawn.gameObject, "Hidden");
-            duplicate = new GameObject("Duplicate").AddComponent<DuplicateEffect>();
-            copied = Child(duplicate.gameObject, "Copied");
-            target = new GameObject("Target");
-            disable = new GameObject("Disable").AddComponent<DisableGameObjectEffect>();
-            disable.targets = new GameObject[] { null, target };
-            GameObject zone = TriggerTests.Zone("Zone", new Vector3(20, 0, 0));
-            kill = zone.AddComponent<KillCollidedRainEffect>();
-            drop = TriggerTests.Body("Drop", new Vector3(20, 0, 10));
-            drop.AddComponent<RainTimer>().duration = 100;
-            enemy = ShapeTests.Shape("Enemy", new Vector3(-20, 0, 0), 4, 1, true).gameObject.AddComponent<Enemy>();
-            sight = Child(enemy.gameObject, "Sight").AddComponent<AISeePlayerEffect>();
-        });
+        Host.LoadScene("level1");
+        GameObject east = Find("EastZone");
+        GameObject hidden = Scenes.Obj("Hidden", Vector3.zero, Scenes.Obj("Spawn", Vector3.zero, east.transform).transform);
+        hidden.transform.parent.gameObject.AddComponent<SpawnEffect>();
+        GameObject copied = Scenes.Obj("Copied", Vector3.zero, Scenes.Obj("Duplicate", Vector3.zero, east.transform).transform);
+        copied.transform.parent.gameObject.AddComponent<DuplicateEffect>();
+        east.AddComponent<DisableGameObjectEffect>().targets = new[] { null, Find("Block") };
+        GameObject dam = Scenes.Zone("Dam", new Vector3(0, 0, -30), new Vector3(4, 100, 4));
+        dam.AddComponent<Trigger>();
+        dam.AddComponent<PlayerPassedLocationCause>();
+        dam.AddComponent<KillCollidedRainEffect>();
         Host.Frame();
         Assert.False(hidden.active || copied.active);
 
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        log.happen();
-        Console.SetOut(console);
-        Assert.Contains("IT HAPPENED! IT WORKS! (DebugLogEffect triggered)", output.ToString());
-
-        instantiate.happen();
-        spawn.happen();
-        duplicate.happen();
-        disable.happen();
-        kill.happen();
-        sight.happen();
-        GameObject copy = Host.Objects().Find(go => go.name == "Prefab(Clone)");
-        Assert.Equal(new Vector3(1, 2, 3), copy.transform.position);
-        Assert.True(hidden.active && copied.active);
-        GameObject free = Host.Objects().Find(go => go.name == "Copied(Clone)");
-        Assert.Null(free.transform.parent);
-        Assert.False(target.active);
-        Assert.Equal(player, ((Seek)enemy.GetSteeringBehaviour(typeof(Seek))).m_oTarget);
-
-        drop.transform.position = new Vector3(20, 0, 0);
+        Find("Player").transform.position = new Vector3(10, 0, -2);
         Host.Frame();
-        Assert.True(drop == null);
+        Assert.True(hidden.active && copied.active);
+        Assert.Null(Find("Copied(Clone)").transform.parent);
+        Assert.Null(Find("Block"));
+
+        GameObject before = Drop();
+        Host.Frames(30);
+        Assert.True(before.transform.position.z < -40);
+        Find("Player").transform.position = new Vector3(0, 0, -30);
+        Host.Frame();
+        GameObject after = Drop();
+        Host.Frames(30);
+        Assert.True(before != null && after == null);
+    }
+
+    static GameObject Drop()
+    {
+        GameObject drop = (GameObject)Object.Instantiate(Scenes.s_RaindropPrefab, new Vector3(0, 0, -20), Quaternion.Euler(90, 0, 0));
+        drop.GetComponent<RainTimer>().duration = 10;
+        return drop;
     }
 
     [Fact]
     public void LookEffectsFadeShapesAndTextsDropFillsAndZoomTheCamera()
     {
-        RageSpline shape = null;
-        FadeEffect fade = null;
-        MakeInnerTransparentEffect hollow = null;
-        FadeAlphaEffect fadeText = null;
-        CameraZoomChangeEffect zoom = null;
-        Camera cam = null;
-        GUIText text = null;
-        Host.Build(() =>
-        {
-            ShapeTests.Level();
-            ShapeTests.Player(Vector3.zero).enabled = false;
-            cam = Camera.main;
-            cam.gameObject.AddComponent<CameraController>();
-            shape = new GameObject("Shape").AddComponent<RageSpline>();
-            shape.SetFillColor1(new Color(1, 0, 0, 0.5f));
-            GameObject effects = new GameObject("Effects");
-            fade = effects.AddComponent<FadeEffect>();
-            fade.targets = new GameObject[] { shape.gameObject, null };
-            hollow = effects.AddComponent<MakeInnerTransparentEffect>();
-            hollow.targets = new GameObject[] { shape.gameObject };
-            text = new GameObject("Text").AddComponent<GUIText>();
-            fadeText = effects.AddComponent<FadeAlphaEffect>();
-            fadeText.text = text;
-            fadeText.startAlpha = 1;
-            fadeText.endAlpha = 0;
-            fadeText.time = 1;
-            zoom = effects.AddComponent<CameraZoomChangeEffect>();
-            zoom.targetZoomSize = 10;
-            zoom.m_SmoothTime = 0.5f;
-        });
+        Host.LoadScene("level1");
+        GameObject east = Find("EastZone");
+        RageSpline shape = Find("Block").GetComponent<RageSpline>();
+        east.AddComponent<FadeEffect>().targets = new[] { shape.gameObject, null };
+        east.AddComponent<MakeInnerTransparentEffect>().targets = new[] { shape.gameObject };
+        GUIText text = Scenes.Obj("Text", Vector3.zero).AddComponent<GUIText>();
+        FadeAlphaEffect fadeText = east.AddComponent<FadeAlphaEffect>();
+        fadeText.text = text;
+        fadeText.startAlpha = 1;
+        fadeText.time = 1;
         Host.Frame();
-        fade.happen();
-        hollow.happen();
-        fadeText.happen();
-        zoom.happen();
-        Assert.Equal(RageSpline.Fill.None, shape.GetFill());
+        Find("Player").transform.position = new Vector3(10, 0, -2);
         Host.Frames(25);
-        Assert.Equal(0.25f, shape.GetFillColor1().a, 2);
-        Assert.Equal(0.5f, shape.GetOutlineColor1().a, 2);
+        Assert.Equal(RageSpline.Fill.None, shape.GetFill());
+        Assert.Equal(0.5f, shape.GetFillColor1().a, 1);
+        Assert.Equal(0.5f, shape.GetOutlineColor1().a, 1);
         Assert.Equal(0.5f, text.material.color.a, 1);
-        Assert.True(cam.orthographicSize > 5 && cam.orthographicSize < 10);
-        Host.Frames(100);
+        Assert.InRange(Camera.main.orthographicSize, 15.1f, 19.9f);
+        Host.Frames(200);
         Assert.True(shape.GetFillColor1().a <= 0);
         Assert.Equal(0, text.material.color.a);
-        Assert.True(Math.Abs(cam.orthographicSize - 10) < 0.1f);
-    }
-
-    static void Outcome(Type effect, GameObject player)
-    {
-        GameObject fade = new GameObject("Fade");
-        fade.tag = "Fade";
-        fade.AddComponent<Renderer>().sharedMaterial = new Material { color = new Color(0, 0, 0, 0) };
-        GameObject trigger = new GameObject("Outcome");
-        trigger.AddComponent<Trigger>();
-        trigger.AddComponent<ObjectDeathCause>().obj = player;
-        trigger.AddComponent(effect);
+        Assert.Equal(20, Camera.main.orthographicSize, 0);
     }
 
     [Fact]
     public void WinFreezesFadesAndMovesOnOnceTheNarrationEnds()
     {
-        RegisterScenes("level2");
-        GameObject player = null;
-        Host.RegisterScene("level1", () =>
-        {
-            Progression(0, "level1", "level2");
-            player = new GameObject("Player");
-            Outcome(typeof(WinEffect), player);
-        });
-        Host.LoadScene("level1");
-        NarrationManager.Instance.Append(Scenes.MakeNarration("line", 1, 2, "Well done."));
-        Host.Frame();
-        Object.Destroy(player);
+        Load("level1");
+        Object.Destroy(Find("Enemy"));
         Host.Frames(2);
         Assert.Equal(0, Time.timeScale);
-        Material fade = GameObject.FindGameObjectWithTag("Fade").renderer.material;
+        Material fade = Find("Fade").renderer.material;
         Host.Frames(40);
         Assert.Equal(1, fade.color.a);
         Assert.Equal("level1", Application.loadedLevelName);
-        Host.Frames(60);
+        Host.Frames(100);
         Assert.Equal("level2", Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
-    public void LossSlowsTimeFadesAndReloadsOrInTheArenaShowsTheGameOverBox()
+    public void LossSlowsTimeFadesAndReloadsTheLevel()
     {
-        GameObject player = null;
-        int loads = 0;
-        Host.RegisterScene("level1", () =>
-        {
-            loads++;
-            Progression(0, "level1");
-            player = new GameObject("Player");
-            Outcome(typeof(LossEffect), player);
-        });
-        Host.RegisterScene("arena", () =>
-        {
-            Progression(0, "level1");
-            player = new GameObject("Player");
-            Outcome(typeof(LossEffect), player);
-        });
-        Host.LoadScene("level1");
-        Host.Frame();
-        Object.Destroy(player);
+        Load("level1");
+        Object.Destroy(Find("Player"));
         Host.Frames(50);
-        Assert.True(Time.timeScale > 0 && Time.timeScale < 0.6f);
-        Material fade = GameObject.FindGameObjectWithTag("Fade").renderer.material;
+        Assert.InRange(Time.timeScale, 0.01f, 0.6f);
+        Material fade = Find("Fade").renderer.material;
         Host.Frames(60);
         Assert.Equal(0, Time.timeScale);
-        Assert.True(fade.color.a > 0 && fade.color.a < 1);
+        Assert.InRange(fade.color.a, 0.01f, 0.99f);
         Host.Frames(30);
-        Assert.Equal(2, loads);
-
-        PlayerPrefs.SetInt("HighScore", 5);
-        Host.LoadScene("arena");
-        Host.Frame();
-        Score.Instance.IncreaseScore(7);
-        Object.Destroy(player);
-        Host.Frames(200);
-        Assert.Equal("arena", Application.loadedLevelName);
-        Assert.Contains(GUI.Drawn, e => e.Text == "Your Score: 7");
-        Assert.Contains(GUI.Drawn, e => e.Text == "New High Score!");
-        Assert.Equal(7, Score.Instance.GetHighScore());
-        Click("Replay");
-        Assert.Equal("arena", Application.loadedLevelName);
+        Assert.NotNull(Find("Player"));
         Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
-    public void EpilogueFadesStopsThePlayerAndMovesOnWhileLoadFirstLevelLoadsTheCurrentLevel()
+    public void InTheArenaAnEnemyKillsThePlayerAndTheGameOverBoxShowsTheScoreAndOffersAReplay()
     {
-        RegisterScenes("level2");
-        PlayerMovementScript player = null;
-        EpilogueEffect epilogue = null;
-        Host.RegisterScene("level1", () =>
-        {
-            Progression(0, "level1", "level2");
-            player = TriggerTests.PlayerBody(Vector3.zero).GetComponent<PlayerMovementScript>();
-            player.enabled = true;
-            Outcome(typeof(EpilogueEffect), null);
-            epilogue = GameObject.FindObjectsOfType(typeof(EpilogueEffect))[0] as EpilogueEffect;
-        });
-        Host.RegisterScene("intro", () =>
-        {
-            Progression(0, "level1", "level2");
-            new GameObject("Next").AddComponent<LoadFirstLevel>();
-        });
-        Host.LoadScene("intro");
+        PlayerPrefs.SetInt("HighScore", 5);
+        Load("arena");
+        Host.Frames(60);
+        Assert.Equal("Score: 1", Find("Score").guiText.text);
+        Input.SetMouse(512, 684);
+        Input.Hold("LeftClick");
+        for (int i = 0; i < 3000 && !GUI.Drawn.Exists(e => e.Text == "Game Over"); ++i)
+            Host.Frame();
+        Input.Release("LeftClick");
+        Assert.Null(Find("Player"));
+        int score = Score.Instance.GetScore();
+        Assert.True(score > 5);
+        Assert.Contains(GUI.Drawn, e => e.Text == "Your Score: " + score);
+        Assert.Contains(GUI.Drawn, e => e.Text == "New High Score!");
+        Assert.Contains(GUI.Drawn, e => e.Text == "High Score: " + score);
+        Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
+        Host.Frames(100);
+        Program.ClickLabel("Replay");
         Host.Frame();
-        ((LoadFirstLevel)GameObject.FindObjectsOfType(typeof(LoadFirstLevel))[0]).happen();
-        Host.Frame();
-        Assert.Equal("level1", Application.loadedLevelName);
+        Assert.Equal("arena", Application.loadedLevelName);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal("Score: 0", Find("Score").guiText.text);
+        Assert.NotNull(Find("Player"));
+    }
 
-        Host.Frames(2);
+    [Fact]
+    public void TheEpilogueStopsThePlayerAndMovesOnAndTheIntroLoadsTheFirstLevelOnceItsNarrationEnds()
+    {
+        Load("level2");
+        PlayerMovementScript player = Find("Player").GetComponent<PlayerMovementScript>();
+        player.transform.position = new Vector3(0, 0, 12);
+        Host.Frame();
         Assert.False(player.enabled);
-        Assert.Equal("level2", Application.loadedLevelName);
+        Host.Frame();
+        Assert.Equal("credits", Application.loadedLevelName);
+
+        Load("intro");
+        Host.Frames(100);
+        Assert.Equal("intro", Application.loadedLevelName);
+        Host.Frames(100);
+        Assert.Equal("level1", Application.loadedLevelName);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -10,8 +11,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty engine with its own PlayerPrefs file. All web requests go through the
-/// playtest server stand-in on a free loopback port, as the example's go through http_proxy.
+/// Each test starts from an empty engine with the example's scenes and its own PlayerPrefs file, and fails when a script
+/// threw or a scene could not be loaded. All web requests go through the playtest server stand-in on a free loopback
+/// port, as the example's go through http_proxy.
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
@@ -35,51 +37,45 @@ public abstract class EngineTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".prefs"));
         Host.Reset();
         Screen.SetResolution(1024, 768, false);
+        Scenes.Register();
     }
 
     public void Dispose()
     {
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
         File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"));
+        Assert.Empty(errors);
     }
 
-    protected static GameObject Make(string name, Vector3 position)
+    /// <summary>Loads the scene and runs its first frame.</summary>
+    protected static void Load(string scene)
     {
-        GameObject go = new GameObject(name);
-        go.transform.position = position;
-        return go;
-    }
-
-    protected static Camera MainCamera(Vector3 position, Quaternion rotation)
-    {
-        GameObject cam = Make("Main Camera", position);
-        cam.tag = "MainCamera";
-        cam.transform.rotation = rotation;
-        return cam.AddComponent<Camera>();
-    }
-
-    /// <summary>Clicks the middle of the control last drawn with that text, in the next frame.</summary>
-    protected static void Click(string label)
-    {
-        GUIEntry entry = GUI.Drawn.FindLast(e => e.Text == label);
-        Assert.NotNull(entry);
-        Input.Click(entry.Rect.x + entry.Rect.width / 2, entry.Rect.y + entry.Rect.height / 2);
+        Host.LoadScene(scene);
         Host.Frame();
     }
 
-    protected static LevelProgression Progression(int currentLevel, params string[] levels)
+    protected static GameObject Find(string name)
     {
-        LevelProgression progression = new GameObject("LevelProgression").AddComponent<LevelProgression>();
-        progression.levels = levels;
-        progression.currentLevel = currentLevel;
-        return progression;
+        return Host.Objects().Find(go => go.name == name);
     }
 
-    /// <summary>Registers scenes that hold only their name's LevelProgression.</summary>
-    protected static void RegisterScenes(params string[] names)
+    protected static int Count(string name)
     {
-        foreach (string name in names)
-            Host.RegisterScene(name, () => Progression(0, "level1", "level2"));
+        return Host.Objects().FindAll(go => go.name == name).Count;
+    }
+
+    /// <summary>Puts the mouse over a point of the world.</summary>
+    protected static void Aim(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Input.SetMouse(screen.x, screen.y);
+    }
+
+    /// <summary>The requests that came after the first count, to that path.</summary>
+    protected static List<PlaytestServer.Request> Since(int count, string path)
+    {
+        return Server.Requests.GetRange(count, Server.Requests.Count - count).FindAll(r => r.Path == path);
     }
 
     /// <summary>Runs frames until the condition holds, giving replies from the server time to arrive.</summary>

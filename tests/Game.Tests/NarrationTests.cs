@@ -12,47 +12,56 @@ public class NarrationTests : EngineTest
     }
 
     [Fact]
-    public void NarrationsPlayInPriorityOrderWithTheirSubtitlesInTime()
+    public void TheLevelsNarrationTriggersPlayTheirLinesInTurnWithOutlinedSubtitlesThatFollowTheSwitchAndThePause()
     {
-        NarrationManager narrator = NarrationManager.Instance;
-        narrator.Append(Scenes.MakeNarration("later", 2, 1, "A1", "A2"));
-        narrator.Append(Scenes.MakeNarration("first", 1, 0.5f, "B1"));
+        Load("level1");
         Host.Frame();
-        Assert.Equal("B1", Subtitle());
-        Assert.Equal(4, Host.Objects().FindAll(go => go.name == "offsetText" && go.guiText.text == "B1").Count);
-        Host.Frames(26);
-        Assert.Equal("A1", Subtitle());
-        Host.Frames(26);
-        Assert.Equal("A2", Subtitle());
-        Assert.True(narrator.IsCurrentlyPlaying());
-        Host.Frames(26);
-        Assert.False(narrator.IsCurrentlyPlaying());
+        Assert.Equal("Find the others.", Subtitle());
+        Assert.Equal(4, Host.Objects().FindAll(go => go.name == "offsetText" && go.guiText.text == "Find the others.").Count);
+        Find("Player").transform.position = new Vector3(10, 0, -2);
+        Host.Frames(50);
+        Assert.Equal("Find the others.", Subtitle());
+        Host.Frames(60);
+        Assert.Equal("Someone is near.", Subtitle());
+
+        Input.Press("Pause");
+        Host.Frames(2);
+        AudioSource source = NarrationManager.Instance.GetComponent<AudioSource>();
+        Assert.False(source.isPlaying);
+        Host.Frames(100);
+        Input.Press("Pause");
+        Host.Frames(2);
+        Assert.True(source.isPlaying);
+        NarrationManager.Instance.SetShowSubtitles(false);
+        Host.Frame();
         Assert.Equal(string.Empty, Subtitle());
 
-        narrator.SetShowSubtitles(false);
-        narrator.Append(Scenes.MakeNarration("hidden", 1, 0.5f, "C1"));
+        NarrationManager.Instance.Append(Scenes.MakeNarration("queued", 3, 1, "Q1"));
+        Assert.Single(NarrationManager.Instance.m_NarrationQueue);
+        LevelProgression.Instance.load();
         Host.Frame();
-        Assert.True(narrator.IsCurrentlyPlaying());
-        Assert.Equal(string.Empty, Subtitle());
+        Assert.Empty(NarrationManager.Instance.m_NarrationQueue);
     }
 
     [Fact]
-    public void NarrationRulesInterruptClearPauseMuteRepeatsAndFollowTheGamePause()
+    public void NarrationsQueueByPriorityAndInterruptClearPauseAndMuteRepeatsByTheirRules()
     {
-        Host.RegisterScene("level1", () => Progression(0, "level1"));
-        Host.LoadScene("level1");
+        Load("level2");
         NarrationManager narrator = NarrationManager.Instance;
         AudioSource source = narrator.GetComponent<AudioSource>();
         Narration interruptible = Scenes.MakeNarration("long", 1, 10, "L1");
         interruptible.m_InterruptOrAppend = true;
         narrator.Append(interruptible);
         Host.Frame();
+        narrator.Append(Scenes.MakeNarration("later", 2, 0.5f, "A1"));
         narrator.Append(Scenes.MakeNarration("urgent", 1, 1, "U1"));
         Host.Frames(25);
         Assert.Equal(0.5f, source.volume, 1);
         Host.Frames(30);
         Assert.Equal("U1", Subtitle());
-        Host.Frames(60);
+        Host.Frames(52);
+        Assert.Equal("A1", Subtitle());
+        Host.Frames(30);
         Assert.False(narrator.IsCurrentlyPlaying());
 
         Narration clearing = Scenes.MakeNarration("clear", 0, 0.2f, "X1");
@@ -84,22 +93,12 @@ public class NarrationTests : EngineTest
             Assert.Equal(i < 2 ? 1f : 0f, source.volume);
             Host.Frames(15);
         }
-
-        narrator.Append(Scenes.MakeNarration("paused", 1, 1, "P1"));
-        Host.Frames(10);
-        Input.Press("Pause");
-        Host.Frames(2);
-        Assert.False(source.isPlaying);
-        Host.Frames(100);
-        Input.Press("Pause");
-        Host.Frames(2);
-        Assert.True(source.isPlaying);
-        Assert.Equal("P1", Subtitle());
     }
 
     [Fact]
     public void SubtitleManagerShowsASetLineByLineAndTheContainerFadesOlderSounds()
     {
+        Load("level2");
         SubtitleSet set = new SubtitleSet();
         set.m_Subs = new SubtitleSet.Subtitle[]
         {
@@ -113,12 +112,8 @@ public class NarrationTests : EngineTest
         Host.Frames(26);
         Assert.Equal(string.Empty, SubtitleManager.Instance.guiText.text);
 
-        AudioSource older = null, newer = null;
-        Host.Build(() =>
-        {
-            older = new GameObject("Older").AddComponent<AudioSource>();
-            newer = new GameObject("Newer").AddComponent<AudioSource>();
-        });
+        AudioSource older = Scenes.Obj("Older", Vector3.zero).AddComponent<AudioSource>();
+        AudioSource newer = Scenes.Obj("Newer", Vector3.zero).AddComponent<AudioSource>();
         older.clip = Scenes.Clip("older", 10);
         newer.clip = Scenes.Clip("newer", 10);
         older.Play();

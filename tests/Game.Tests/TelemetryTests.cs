@@ -2,44 +2,32 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Telemetry and playtest reporting (J26, J27).
+/// </summary>
 public class TelemetryTests : EngineTest
 {
-    static List<PlaytestServer.Request> Since(int count, string path)
+    /// <summary>The main menu, with its session pointed at the server, once the session has started.</summary>
+    static TestSessionScript StartSession()
     {
-        return Server.Requests.GetRange(count, Server.Requests.Count - count).FindAll(r => r.Path == path);
+        Host.LoadScene("MainMenu");
+        TestSessionScript session = Find("Session").GetComponent<TestSessionScript>();
+        session.testUrl = ServerUrl;
+        FramesUntil(() => session.isReady());
+        return session;
     }
 
     [Fact]
-    public void PlaytestReportsSessionPlayLevelAndEventsWithTheIdsTheServerGave()
+    public void APlaytestReportsSessionPlayLevelAndEventsAndEndsThemAllWhenTheGameQuitsInALevel()
     {
         int before = Server.Requests.Count;
-        TestSessionScript session = null;
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("Session");
-            go.tag = "Session";
-            session = go.AddComponent<TestSessionScript>();
-            session.testUrl = ServerUrl;
-        });
-        FramesUntil(() => session.isReady());
+        TestSessionScript session = StartSession();
         Assert.Equal("0.1.2", Since(before, "sessions/start")[0].Fields["version"]);
 
-        TestPlayScript play = null;
-        TestLevelScript level = null;
-        TestEventEffect report = null;
-        Host.Build(() =>
-        {
-            GameObject p = new GameObject("Play");
-            p.tag = "Play";
-            play = p.AddComponent<TestPlayScript>();
-            GameObject l = new GameObject("Level");
-            l.tag = "Level";
-            level = l.AddComponent<TestLevelScript>();
-            level.levelName = "level1";
-            report = Make("Zone", new Vector3(3, 0, 4)).AddComponent<TestEventEffect>();
-            report.eventType = "eastzone";
-            report.target = report.gameObject;
-        });
+        Program.ClickLabel("Play");
+        TestPlayScript play = Find("Play").GetComponent<TestPlayScript>();
+        FramesUntil(() => Application.loadedLevelName == "level1");
+        TestLevelScript level = Find("Level").GetComponent<TestLevelScript>();
         FramesUntil(() => level.isReady());
         Assert.Equal(session.sessionId.ToString(), Since(before, "plays/start")[0].Fields["sessionID"]);
         Dictionary<string, string> start = Since(before, "levels/start")[0].Fields;
@@ -47,10 +35,8 @@ public class TelemetryTests : EngineTest
         Assert.Equal("level1", start["levelName"]);
         Assert.True(level.levelPlayId > play.playId && play.playId > session.sessionId);
 
-        report.happen();
-        Object.Destroy(level.gameObject);
-        Host.Build(() => new GameObject("End").AddComponent<EndTestPlayScript>());
-        Host.Frames(2);
+        Find("Player").transform.position = new Vector3(10, 0, -2);
+        Host.Frame();
         Application.Quit();
         // Other tests' requests may still arrive, so each one is found by its ids.
         string levelPlayId = level.levelPlayId.ToString();
@@ -58,10 +44,24 @@ public class TelemetryTests : EngineTest
             && Since(before, "plays/end").Exists(r => r.Fields["playID"] == play.playId.ToString())
             && Since(before, "levels/end").Exists(r => r.Fields["levelPlayID"] == levelPlayId)
             && Since(before, "events/new").Exists(r => r.Fields["levelPlayID"] == levelPlayId));
-
         Dictionary<string, string> ev = Since(before, "events/new").Find(r => r.Fields["levelPlayID"] == levelPlayId).Fields;
-        Assert.Equal("Zone", ev["target"]);
-        Assert.Equal("4", ev["pos_z"]);
+        Assert.Equal("eastzone", ev["eventType"]);
+        Assert.Equal("Player", ev["target"]);
+        Assert.Equal("-2", ev["pos_z"]);
+    }
+
+    [Fact]
+    public void TheLastLevelEndsThePlay()
+    {
+        int before = Server.Requests.Count;
+        StartSession();
+        Program.ClickLabel("Play");
+        TestPlayScript play = Find("Play").GetComponent<TestPlayScript>();
+        FramesUntil(() => play.isReady());
+        LevelProgression.Instance.currentLevel = 1;
+        LevelProgression.Instance.load();
+        FramesUntil(() => Since(before, "plays/end").Exists(r => r.Fields["playID"] == play.playId.ToString()));
+        Assert.Null(Find("Play"));
     }
 
     [Fact]

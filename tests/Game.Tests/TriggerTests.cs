@@ -1,85 +1,127 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Level scripting: Trigger with its causes and effects (J13 to J17).
+/// Trigger and its causes (J13, J14), in the example's scenes.
 /// </summary>
 public class TriggerTests : EngineTest
 {
-    internal static GameObject Body(string name, Vector3 position)
+    [Fact]
+    public void ATriggerRunsItsEffectsWhenItsCausesHoldAsOftenAsAllowedOrWithoutEnd()
     {
-        GameObject body = Make(name, position);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        return body;
-    }
+        Load("level1");
+        Trigger east = Find("EastZone").GetComponent<Trigger>();
+        Assert.Equal("PlayerPassedLocation -> DebugLog, CameraZoomChange, TestingEvent, Crossfade", east.causeList() + " -> " + east.effectList());
+        east.activationsAllowed = 2;
+        StringWriter output = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        Host.Frames(5);
+        Find("Player").transform.position = new Vector3(10, 0, -2);
+        Host.Frames(5);
+        System.Console.SetOut(console);
+        Assert.Equal(2, output.ToString().Split("The player passed the east zone.").Length - 1);
 
-    internal static GameObject PlayerBody(Vector3 position)
-    {
-        GameObject player = Body("Player", position);
-        player.tag = "Player";
-        player.AddComponent<PlayerMovementScript>().enabled = false;
-        return player;
-    }
-
-    internal static GameObject Zone(string name, Vector3 position)
-    {
-        GameObject zone = Make(name, position);
-        zone.AddComponent<BoxCollider>().size = new Vector3(4, 100, 4);
-        zone.GetComponent<BoxCollider>().isTrigger = true;
-        return zone;
-    }
-
-    internal static int Count(string name)
-    {
-        return Host.Objects().FindAll(go => go.name == name).Count;
+        Load("arena");
+        for (int i = 0; i < 200 && Count("Enemy(Clone)") == 0; ++i)
+            Host.Frame();
+        GameObject enemy = Find("Enemy(Clone)");
+        Assert.Equal(new Vector3(20, 0, 20), enemy.transform.position);
+        Assert.Equal(90, enemy.transform.rotation.eulerAngles.x, 1);
+        Host.Frames(160);
+        Assert.Equal(2, Count("Enemy(Clone)"));
     }
 
     [Fact]
-    public void TriggerRunsItsEffectsOnlyWhileEveryCauseHoldsAsOftenAsAllowed()
+    public void TimeAndPeriodicCausesFollowScaledTime()
     {
-        GameObject player = null;
-        Trigger twice = null, endless = null;
-        CommentaryEffect ongoing = null;
-        GameObject once = Host.Prefab("Once"), always = Host.Prefab("Always");
-        Host.Build(() =>
-        {
-            player = PlayerBody(new Vector3(20, 0, 0));
-            GameObject zone = Zone("Zone", Vector3.zero);
-            twice = zone.AddComponent<Trigger>();
-            twice.activationsAllowed = 2;
-            zone.AddComponent<PlayerLocationCause>();
-            zone.AddComponent<InstantiateEffect>().prefab = once;
-            GameObject timer = Make("Timer", Vector3.zero);
-            timer.transform.parent = zone.transform;
-            timer.AddComponent<TimeCause>().time = 0.1f;
-
-            GameObject zone2 = Zone("Zone2", Vector3.zero);
-            endless = zone2.AddComponent<Trigger>();
-            endless.activateInfinitely = true;
-            zone2.AddComponent<PlayerLocationCause>();
-            zone2.AddComponent<InstantiateEffect>().prefab = always;
-            ongoing = zone2.AddComponent<CommentaryEffect>();
-            zone2.GetComponent<AudioSource>().clip = AudioClip.Create("talk", 44100 * 10, 1, 44100, false);
-        });
+        Load("level2");
+        GameObject causes = Scenes.Obj("Causes", Vector3.zero);
+        TimeCause time = causes.AddComponent<TimeCause>();
+        time.time = 0.5f;
+        PeriodicActivationCause periodic = causes.AddComponent<PeriodicActivationCause>();
+        periodic.period = 0.5f;
+        Host.Frames(20);
+        Assert.False(time.check() || periodic.check());
         Host.Frames(10);
-        Assert.Equal(0, Count("Once(Clone)") + Count("Always(Clone)"));
-        Assert.Equal("PlayerLocation, Time", twice.causeList());
-        Assert.Equal("PlayerLocation -> Instantiate, Commentary", endless.causeList() + " -> " + endless.effectList());
+        Assert.True(time.check());
+        Assert.True(periodic.check());
+        Assert.False(periodic.check());
+        Time.timeScale = 0;
+        Host.Frames(50);
+        Assert.False(periodic.check());
+        Time.timeScale = 1;
+        Host.Frames(26);
+        Assert.True(periodic.check());
+    }
 
-        player.transform.position = Vector3.zero;
-        Host.Frames(3);
-        Assert.Equal(2, Count("Once(Clone)"));
-        Assert.Equal(3, Count("Always(Clone)"));
-        Assert.True(ongoing.isHappening() && ongoing.GetComponent<AudioSource>().isPlaying);
+    [Fact]
+    public void LocationCausesFollowWhatEntersAndLeavesTheirZone()
+    {
+        Load("level2");
+        GameObject zone = Scenes.Zone("Zone", new Vector3(0, 0, -20), new Vector3(4, 100, 4));
+        LocationCause location = zone.AddComponent<LocationCause>();
+        PlayerLocationCause playerAt = zone.AddComponent<PlayerLocationCause>();
+        PlayerPassedLocationCause passed = zone.AddComponent<PlayerPassedLocationCause>();
+        NotPlayerLocationCause notPlayer = zone.AddComponent<NotPlayerLocationCause>();
+        RainLocationCause rain = zone.AddComponent<RainLocationCause>();
+        GameObject player = Find("Player");
+        GameObject rock = Scenes.Shape(new GameObject("Rock"), new Vector3(-20, 0, -20), 4, 1, Color.white);
+        GameObject drop = (GameObject)Object.Instantiate(Scenes.s_RaindropPrefab, new Vector3(20, 0, -20), Quaternion.identity);
+        drop.GetComponent<RainTimer>().duration = 100;
+        Host.Frame();
+        drop.rigidbody.velocity = Vector3.zero;
+        Assert.False(location.check() || playerAt.check() || passed.check() || notPlayer.check() || rain.check());
 
-        player.transform.position = new Vector3(20, 0, 0);
-        Host.Frames(3);
-        Assert.Equal(3, Count("Always(Clone)"));
-        Assert.False(ongoing.isHappening() || ongoing.GetComponent<AudioSource>().isPlaying);
+        rock.transform.position = new Vector3(0, 0, -20);
+        Host.Frame();
+        Assert.True(notPlayer.check() && location.check());
+        Assert.False(playerAt.check() || passed.check());
+        rock.transform.position = new Vector3(-20, 0, -20);
+        Host.Frame();
+        Assert.False(location.check());
+        Assert.True(notPlayer.check());
+
+        player.transform.position = new Vector3(0, 0, -20);
+        Host.Frame();
+        Assert.True(location.check() && playerAt.check() && passed.check());
         player.transform.position = Vector3.zero;
         Host.Frame();
-        Assert.Equal(2, Count("Once(Clone)"));
-        Assert.Equal(4, Count("Always(Clone)"));
+        Assert.False(location.check() || playerAt.check() || notPlayer.check());
+        Assert.True(passed.check());
+
+        drop.transform.position = new Vector3(0, 0, -20);
+        drop.rigidbody.velocity = Vector3.zero;
+        Host.Frame();
+        Assert.True(rain.check());
+    }
+
+    [Fact]
+    public void DeathLifeEnemyAndAllyCausesFollowTheirObjects()
+    {
+        Load("level1");
+        GameObject enemy = Find("Enemy");
+        GameObject causes = Scenes.Obj("Causes", Vector3.zero);
+        ObjectDeathCause death = causes.AddComponent<ObjectDeathCause>();
+        death.obj = enemy;
+        ObjectLiveCause live = causes.AddComponent<ObjectLiveCause>();
+        live.obj = enemy;
+        AnyObjectDeathCause any = causes.AddComponent<AnyObjectDeathCause>();
+        any.obj = new[] { Find("Block"), enemy };
+        AllEnemiesDestroyedCause allGone = causes.AddComponent<AllEnemiesDestroyedCause>();
+        OrCause or = causes.AddComponent<OrCause>();
+        or.causes = new Cause[] { death, allGone };
+        PlayerHasAlly ally = causes.AddComponent<PlayerHasAlly>();
+        PlayerHasNoAlly noAlly = causes.AddComponent<PlayerHasNoAlly>();
+        Host.Frame();
+        Assert.True(live.check() && noAlly.check());
+        Assert.False(death.check() || any.check() || allGone.check() || or.check() || ally.check());
+
+        Find("Player").transform.position = new Vector3(-6, 0, 0);
+        Object.Destroy(enemy);
+        Host.Frame();
+        Assert.True(death.check() && any.check() && allGone.check() && or.check() && ally.check());
+        Assert.False(live.check() || noAlly.check());
     }
 }
