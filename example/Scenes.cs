@@ -7,7 +7,8 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-    public static GameObject s_TrailPrefab, s_PiecePrefab, s_CorePrefab, s_FriendlyPrefab, s_EnemyPrefab, s_RaindropPrefab;
+    static GameObject s_TrailPrefab, s_PiecePrefab, s_CorePrefab, s_FriendlyPrefab, s_EnemyPrefab;
+    public static GameObject s_RaindropPrefab;
 
     public static void Register()
     {
