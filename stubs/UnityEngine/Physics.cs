@@ -84,12 +84,11 @@ namespace UnityEngine
         }
 
         internal abstract bool LocalRaycast(Vector3 o, Vector3 d, out float t);
-        internal abstract void LocalBox(out Vector3 min, out Vector3 max);
+        internal abstract void WorldBounds(out Vector3 min, out Vector3 max);
 
-        internal virtual void WorldBounds(out Vector3 min, out Vector3 max)
+        /// <summary>The world box around a box of its object's space.</summary>
+        internal void BoxBounds(Vector3 lo, Vector3 hi, out Vector3 min, out Vector3 max)
         {
-            Vector3 lo, hi;
-            LocalBox(out lo, out hi);
             Matrix4x4 m = transform.localToWorldMatrix;
             min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
             max = -min;
@@ -127,13 +126,11 @@ namespace UnityEngine
 
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
-        internal override void LocalBox(out Vector3 min, out Vector3 max) { min = -m_Size / 2; max = m_Size / 2; }
+        internal override void WorldBounds(out Vector3 min, out Vector3 max) { BoxBounds(-m_Size / 2, m_Size / 2, out min, out max); }
 
         internal override bool LocalRaycast(Vector3 o, Vector3 d, out float t)
         {
-            Vector3 lo, hi;
-            LocalBox(out lo, out hi);
-            return SlabRaycast(o, d, lo, hi, out t);
+            return SlabRaycast(o, d, -m_Size / 2, m_Size / 2, out t);
         }
     }
 
@@ -143,27 +140,19 @@ namespace UnityEngine
 
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
 
-        internal override void LocalBox(out Vector3 min, out Vector3 max)
-        {
-            Vector3 r = new Vector3(m_Radius, m_Radius, m_Radius);
-            min = -r;
-            max = r;
-        }
-
         /// <summary>The centre plus or minus the radius times the largest scale, whatever the rotation.</summary>
         internal override void WorldBounds(out Vector3 min, out Vector3 max)
         {
             Matrix4x4 m = transform.localToWorldMatrix;
             float scale = Math.Max(m.MultiplyVector(Vector3.right).magnitude, Math.Max(m.MultiplyVector(Vector3.up).magnitude, m.MultiplyVector(Vector3.forward).magnitude));
             Vector3 r = Vector3.one * (m_Radius * scale);
-            min = m.MultiplyPoint(Vector3.zero) - r;
-            max = m.MultiplyPoint(Vector3.zero) + r;
+            min = transform.position - r;
+            max = transform.position + r;
         }
 
         internal override bool LocalRaycast(Vector3 o, Vector3 d, out float t)
         {
-            Vector3 oc = o;
-            float a = Vector3.Dot(d, d), b = 2 * Vector3.Dot(oc, d), c = Vector3.Dot(oc, oc) - m_Radius * m_Radius;
+            float a = Vector3.Dot(d, d), b = 2 * Vector3.Dot(o, d), c = Vector3.Dot(o, o) - m_Radius * m_Radius;
             float disc = b * b - 4 * a * c;
             t = 0;
             if (disc < 0 || c < 0) return false;
@@ -185,12 +174,15 @@ namespace UnityEngine
 
         public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 
-        internal override void LocalBox(out Vector3 min, out Vector3 max)
+        internal override void WorldBounds(out Vector3 min, out Vector3 max)
         {
-            min = max = Vector3.zero;
-            if (m_Mesh == null || m_Mesh.vertices.Length == 0) return;
-            min = max = m_Mesh.vertices[0];
-            foreach (Vector3 v in m_Mesh.vertices) { min = Vector3.Min(min, v); max = Vector3.Max(max, v); }
+            Vector3 lo = Vector3.zero, hi = Vector3.zero;
+            if (m_Mesh != null && m_Mesh.vertices.Length > 0)
+            {
+                lo = hi = m_Mesh.vertices[0];
+                foreach (Vector3 v in m_Mesh.vertices) { lo = Vector3.Min(lo, v); hi = Vector3.Max(hi, v); }
+            }
+            BoxBounds(lo, hi, out min, out max);
         }
 
         internal override bool LocalRaycast(Vector3 o, Vector3 d, out float t)
