@@ -37,7 +37,7 @@ public class WorldTests : EngineTest
         Assert.Equal(new Vector3(0, 0, -10), player.transform.position);
         Assert.Equal(saved.m_qSpawnRotation.eulerAngles.y, player.transform.rotation.eulerAngles.y, 2);
         Assert.Equal(new Vector3(0, 20, -10), Camera.main.transform.position);
-        Assert.Single(Host.Objects().FindAll(go => go.name == "SpawnedFriendly"));
+        Assert.Equal(1, Count("SpawnedFriendly"));
         Host.Frame();
         Assert.Equal(4, player.GetComponent<RageSpline>().GetPointCount());
     }
