@@ -82,7 +82,7 @@ namespace UnityEngine
             SpinWait.SpinUntil(() => WWW.Pending == 0, TimeSpan.FromSeconds(seconds));
         }
 
-        /// <summary>Forgets every object, scene, routine and input, and restarts the clocks.</summary>
+        /// <summary>Forgets every object, scene, routine and input, and restarts the clocks and the random sequence.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_Objects) { go.m_Destroyed = true; foreach (Component c in go.m_Components) c.m_Destroyed = true; }
@@ -100,6 +100,7 @@ namespace UnityEngine
             Application.loadedLevel = -1;
             Time.Reset();
             Input.Reset();
+            Random.Reset();
             GUI.Reset();
             AudioListener.volume = 1;
             Physics.Reset();

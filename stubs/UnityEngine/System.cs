@@ -138,6 +138,9 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
+        /// <summary>After a reset the same sequence comes again, so that a host's runs repeat.</summary>
+        internal static void Reset() { s_Random = new System.Random(0); }
+
         public static float value { get { return (float)s_Random.NextDouble(); } }
         public static float Range(float min, float max) { return min + value * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
