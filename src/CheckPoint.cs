@@ -13,9 +13,9 @@ public class CheckPoint : MonoBehaviour {
         bool bActivate = true;
         if (CheckPointSingleton.Instance.GetCurrCheckPoint() != null)
         {
-            // A checkpoint matching the stored spawn on x or on z is treated as the current one
+            // A checkpoint matching the stored spawn on both x and z is treated as the current one
             // and does not take over.
-            bActivate = !(CheckPointSingleton.Instance.GetCurrCheckPoint().m_vSpawnPosition.x == transform.position.x || CheckPointSingleton.Instance.GetCurrCheckPoint().m_vSpawnPosition.z == transform.position.z);
+            bActivate = !(CheckPointSingleton.Instance.GetCurrCheckPoint().m_vSpawnPosition.x == transform.position.x && CheckPointSingleton.Instance.GetCurrCheckPoint().m_vSpawnPosition.z == transform.position.z);
         }
 
         if (!m_bActivated && a_Other.tag == "Player" && bActivate)

@@ -40,6 +40,11 @@ public class WorldTests : EngineTest
         Assert.Equal(1, Count("SpawnedFriendly"));
         Host.Frame();
         Assert.Equal(4, player.GetComponent<RageSpline>().GetPointCount());
+
+        Scenes.Zone("CheckPoint2", new Vector3(0, 0, -20), new Vector3(4, 100, 4)).AddComponent<CheckPoint>();
+        player.transform.position = new Vector3(0, 0, -20);
+        Host.Frame();
+        Assert.Equal(new Vector3(0, 0, -20), CheckPointSingleton.Instance.GetCurrCheckPoint().m_vSpawnPosition);
     }
 
     [Fact]
