@@ -18,10 +18,10 @@ public class NotPlayerLocationCause : Cause {
     }
 
     /// <summary>
-    /// Only the player leaving clears the flag, so a non-player that enters keeps it set.
+    /// Any such body leaving clears the flag, even if another one is still inside.
     /// </summary>
     void OnTriggerExit(Collider other) {
-        if (other.GetComponent<PlayerMovementScript>() != null) {
+        if (other.GetComponent<PlayerMovementScript>() == null && !other.collider.isTrigger) {
             playerInside = false;
         }
     }

@@ -80,8 +80,7 @@ public class TriggerTests : EngineTest
         Assert.False(playerAt.check() || passed.check());
         rock.transform.position = new Vector3(-20, 0, -20);
         Host.Frame();
-        Assert.False(location.check());
-        Assert.True(notPlayer.check());
+        Assert.False(location.check() || notPlayer.check());
 
         player.transform.position = new Vector3(0, 0, -20);
         Host.Frame();
