@@ -195,7 +195,9 @@ public class NarrationManager : MonoBehaviour
 					// later frame via the branch above.
 					m_CurrNarration = m_NarrationQueue[0];
 					source.volume = normalVolume;
-					CheckRepeats(m_CurrNarration);
+					// One with a before-pause is counted when its clip starts, in the branch above.
+					if (!m_CurrNarration.m_PauseBefore)
+						CheckRepeats(m_CurrNarration);
 					m_NarrationQueue.RemoveAt(0);
 					if (m_CurrNarration.m_PauseBefore)
 					{
@@ -356,8 +358,8 @@ public class NarrationManager : MonoBehaviour
     private void ActivateNextMessage()
     {
         m_fSubTimer = 0.0f;
-        // Past the last subtitle the text is cleared; m_Subtitles must not be null here.
-        if (m_iCurrSub >= m_CurrNarration.m_Subtitles.Length - 1)
+        // Past the last subtitle, or with none, the text is cleared.
+        if (m_CurrNarration.m_Subtitles == null || m_iCurrSub >= m_CurrNarration.m_Subtitles.Length - 1)
         {
             m_sCurrSubText = string.Empty;
             setText(m_sCurrSubText);
@@ -378,8 +380,8 @@ public class NarrationManager : MonoBehaviour
     private bool CheckRepeats(Narration narration)
     {
 		int repeatCount = 0;
-        // Requires at least one subtitle; the text is the repeat key.
-        if (narration.m_Subtitles[0].Text != null)
+        // The first subtitle's text is the repeat key; a narration without one is not counted.
+        if (narration.m_Subtitles != null && narration.m_Subtitles.Length > 0 && narration.m_Subtitles[0].Text != null)
         {
             m_RepeatList.Add(narration.m_Subtitles[0].Text);
 			// Count-1 skips the entry just added so the current play is not counted.

@@ -93,6 +93,23 @@ public class NarrationTests : EngineTest
             Assert.Equal(i < 2 ? 1f : 0f, source.volume);
             Host.Frames(15);
         }
+
+        Narration paused = Scenes.MakeNarration("paused", 1, 0.2f, "P1");
+        paused.m_PauseBefore = true;
+        paused.m_PauseBeforeDuration = 0.1f;
+        for (int i = 0; i < 2; ++i)
+        {
+            narrator.Append(paused);
+            Host.Frames(10);
+            Assert.Equal(1f, source.volume);
+            Host.Frames(15);
+        }
+
+        Narration unwritten = Scenes.MakeNarration("unwritten", 1, 0.2f);
+        unwritten.m_Subtitles = null;
+        narrator.Append(unwritten);
+        Host.Frames(20);
+        Assert.False(narrator.IsCurrentlyPlaying());
     }
 
     [Fact]
