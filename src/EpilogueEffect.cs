@@ -51,6 +51,12 @@ public class EpilogueEffect : Effect
         {
             fade = GameObject.FindGameObjectWithTag("Fade").renderer.material;
         }
+        else
+        {
+            // With no Fade object the fade runs on a material nothing draws, so the level still
+            // moves on.
+            fade = new Material(Shader.Find("Diffuse"));
+        }
         
         // Throws if no object is tagged Player or it lacks PlayerMovementScript.
         var player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMovementScript>();

@@ -56,5 +56,11 @@ public class WinEffect : Effect
 		{
 			fade = GameObject.FindGameObjectWithTag("Fade").renderer.material;	
 		}
+        else
+        {
+            // With no Fade object the fade runs on a material nothing draws, so the level still
+            // moves on.
+            fade = new Material(Shader.Find("Diffuse"));
+        }
     }
 }

@@ -36,12 +36,20 @@ namespace UnityEngine
         public void Stop() { m_Played = 0; m_ResumedAt = -1; }
     }
 
+    /// <summary>A shader known by its name only.</summary>
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
     public class Material : Object
     {
         public Color color = Color.white;
         public Texture mainTexture;
 
         public Material() { }
+
+        public Material(Shader shader) { }
 
         internal Material(Material source)
         {

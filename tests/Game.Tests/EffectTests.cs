@@ -87,6 +87,12 @@ public class EffectTests : EngineTest
         Host.Frames(100);
         Assert.Equal("level2", Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
+
+        Load("level1");
+        Object.Destroy(Find("Fade"));
+        Object.Destroy(Find("Enemy"));
+        Host.Frames(140);
+        Assert.Equal("level2", Application.loadedLevelName);
     }
 
     [Fact]
@@ -142,6 +148,13 @@ public class EffectTests : EngineTest
         Host.Frame();
         Assert.False(player.enabled);
         Host.Frame();
+        Assert.Equal("credits", Application.loadedLevelName);
+
+        Load("level2");
+        Object.Destroy(Find("Fade"));
+        Host.Frame();
+        Find("Player").transform.position = new Vector3(0, 0, 12);
+        Host.Frames(2);
         Assert.Equal("credits", Application.loadedLevelName);
 
         Load("intro");
