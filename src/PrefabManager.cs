@@ -8,6 +8,9 @@ public class PrefabManager : MonoBehaviour
     private static PrefabManager m_Instance = null;  // this will contain our singleton pointer.
     public static PrefabManager Instance {
         get {
+            // The scene's manager is found even before its own Awake has run.
+            if (m_Instance == null)
+                m_Instance = (PrefabManager)FindObjectOfType(typeof(PrefabManager));
             if (m_Instance == null)
                 m_Instance = new GameObject("PrefabManager").AddComponent<PrefabManager>();
             return m_Instance;

@@ -64,6 +64,12 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] found = FindObjectsOfType(type);
+            return found.Length > 0 ? found[0] : null;
+        }
+
         public static Object Instantiate(Object original)
         {
             return Serializer.Instantiate(original, null, null);
