@@ -443,9 +443,9 @@ public class BreakableShape : DynamicShape
         if (!bCoreHit && hasCore)
         {
             m_bSpawningBoth = false;
-            Vector2 corepos = new Vector2(m_Core.transform.localPosition.x, m_Core.transform.localPosition.z);
+            Vector2 corepos = new Vector2(m_Core.transform.localPosition.x, m_Core.transform.localPosition.y);
 
-            // Uses the core's local x and z, while shape points are local x and y.
+            // Uses the core's local x and y, as the shape points do.
             float testangle = AngleDir(vecSplitDir, corepos - vec2A);
 
             if (testangle < 0)
@@ -695,7 +695,7 @@ public class BreakableShape : DynamicShape
         if (a_points.Count >= 3)
         {
             Vector2 vTempAve = AverageVec2(a_points);
-            Vector3 vTempAveWorld = new Vector3(vTempAve.x, 0, vTempAve.y);
+            Vector3 vTempAveWorld = new Vector3(vTempAve.x, vTempAve.y, 0);
             vTempAveWorld = transform.localToWorldMatrix.MultiplyVector(vTempAveWorld);
             vTempAveWorld += transform.position;
             float fSurfaceArea;
@@ -718,8 +718,8 @@ public class BreakableShape : DynamicShape
                 TempShape.GetComponent<RageSpline>().SetFillColor1(ThisColour);
                 TempShape.GetComponent<RageSpline>().RefreshMesh(true, false, false);
 
-                // Pushes the piece away from the split point.
-                TempCopy.rigidbody.AddForceAtPosition(50 * TempShape.rigidbody.mass * (TempCopy.transform.position - m_vSplitPos).normalized, m_vSplitPos);
+                // Pushes the piece away from the split point, toward its own centre.
+                TempCopy.rigidbody.AddForceAtPosition(50 * TempShape.rigidbody.mass * (vTempAveWorld - m_vSplitPos).normalized, m_vSplitPos);
             }
 
 

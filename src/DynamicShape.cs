@@ -32,7 +32,7 @@ public class DynamicShape : MonoBehaviour
 
     void Start()
     {
-        irregularPoints = new List<Vector2>();
+        irregularPoints = new List<Vector2>(irregularPoints);
         rageSpline = GetComponent<RageSpline>();
 
         if (generateOnStart)

@@ -33,6 +33,12 @@ public class ShapeTests : EngineTest
         RaycastHit hit;
         Assert.True(block.collider.Raycast(new Ray(new Vector3(-5, 0, 7.5f), Vector3.right), out hit, 20));
         Assert.Equal(5, hit.distance, 3);
+
+        DynamicShape plain = Scenes.Obj("Plain", new Vector3(-20, 0, 20)).AddComponent<DynamicShape>();
+        plain.generateOnStart = true;
+        plain.irregularPoints = new List<Vector2> { new Vector2(0, 0), new Vector2(2, 0), new Vector2(0, 2) };
+        Host.Frame();
+        Assert.Equal(3, Outline(plain.gameObject).Count);
     }
 
     [Fact]
@@ -65,5 +71,14 @@ public class ShapeTests : EngineTest
         Host.Frames(3);
         Assert.Null(Find("Shell"));
         Assert.Equal(4, Count("Piece(Clone)"));
+
+        Load("level1");
+        Find("Player").transform.position = new Vector3(-6, 0, 5.6f);
+        Host.Frames(60);
+        Aim(new Vector3(0, 0, 5.6f));
+        Host.Frames(40);
+        Input.Press("Dash");
+        Host.Frames(30);
+        Assert.Equal(6, Outline(Find("Block")).Count);
     }
 }
