@@ -13,7 +13,7 @@ public class AISeePlayerEffect : Effect
     /// </summary>
     public override void happen() {
 
-        SendMessageUpwards("SawPlayer");
+        SendMessageUpwards("SawPlayer", SendMessageOptions.DontRequireReceiver);
 
     }
 }

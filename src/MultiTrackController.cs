@@ -41,6 +41,7 @@ public class MultiTrackController : MonoBehaviour {
 		//we don't want multiple MultiTrackControllers playing all of their tracks on top of each other, so only the first gets to live
 		if(GameObject.FindGameObjectsWithTag("MultiTrackSound").Length > 1) {
 			Destroy (this.gameObject);	
+			return;
 		}
 		else {
 			DontDestroyOnLoad(this);	
@@ -70,6 +71,10 @@ public class MultiTrackController : MonoBehaviour {
 			foreach(SingleAudioTrack s in t.sounds) {
 				s.sound.volume = 0f;
 			}	
+			// Fades still running would raise the muted sounds again.
+			for(int i = 0; i != t.currentlyFading.Count; i++) {
+				t.currentlyFading[i] = false;
+			}
 		}	
 	}
 	

@@ -29,7 +29,7 @@ public class MuteBesidesEffect : Effect
     {
 
         //get a handle on the audio source:
-        if (!soundplayer)
+        if (!soundplayer && GameObject.FindWithTag("MultiTrackSound"))
         {
             soundplayer = GameObject.FindWithTag("MultiTrackSound").GetComponent<MultiTrackController>();
         }

@@ -30,7 +30,7 @@ public class Score : MonoBehaviour
 	private void Start()
 	{
 		// Offset the GUI text vertically from the screen height based on text size
-        guiText.pixelOffset = new Vector2(guiText.pixelOffset.x, Screen.height - guiText.fontSize - guiText.pixelOffset.x);
+        guiText.pixelOffset = new Vector2(guiText.pixelOffset.x, Screen.height - guiText.fontSize - guiText.pixelOffset.y);
 		// Score text is shown only in the arena scene.
 		if (Application.loadedLevelName == LevelProgression.Instance.arenaLevel)
 		{

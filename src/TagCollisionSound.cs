@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public abstract class TagCollisionSound : MonoBehaviour {
 	protected AudioSource playing;
+	protected float volume;
 	public AudioClip[] sounds;
 
 	public abstract string targetTag();
@@ -13,6 +14,7 @@ public abstract class TagCollisionSound : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		playing = GetComponent<AudioSource>();		
+		volume = playing.volume;
 	}
 
 	public void playSingle() {
@@ -22,7 +24,7 @@ public abstract class TagCollisionSound : MonoBehaviour {
 		{
 			// The int overload of Random.Range excludes the maximum, so every index is valid.
 			playing.clip = sounds[Random.Range(0, sounds.Length)];
-			playing.volume = playing.volume*4;
+			playing.volume = volume*4;
 			playing.Play();
 		}
 	}

@@ -320,6 +320,8 @@ namespace UnityEngine
 
     public enum TextAlignment { Left, Center, Right }
 
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public static class Mathf
