@@ -75,7 +75,8 @@ public abstract class EngineTest : IDisposable
     /// <summary>The requests that came after the first count, to that path.</summary>
     protected static List<PlaytestServer.Request> Since(int count, string path)
     {
-        return Server.Requests.GetRange(count, Server.Requests.Count - count).FindAll(r => r.Path == path);
+        List<PlaytestServer.Request> requests = Server.Requests;
+        return requests.GetRange(count, requests.Count - count).FindAll(r => r.Path == path);
     }
 
     /// <summary>Runs frames until the condition holds, giving replies from the server time to arrive.</summary>
