@@ -48,7 +48,7 @@ public class PlayerMovementScript : MonoBehaviour
 						float currAngle = m_BreakableShape.GetYRotOffset();
 						// Same angle formula as GetRotateAngle, so the snapped facing matches what
 						// mouse rotation would produce for that direction.
-						currAngle -= Mathf.Atan2(-m_vDashVector.z, m_vDashVector.x) * 180.0f/3.1415926535f;
+						currAngle -= Mathf.Atan2(-m_vDashVector.z, m_vDashVector.x) * 180.0f/Mathf.PI;
 						// Wraps into (-180, 180]; for example -200 becomes 160.
 						while(currAngle <= -180)
 						{
