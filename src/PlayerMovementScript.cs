@@ -361,8 +361,8 @@ public class PlayerMovementScript : MonoBehaviour
 	float m_DashLength = 0.385f;
 	float m_DashSpeed = 17000.0f;
 	/// <summary>
-	/// The cooldown is shorter than... no: at 0.75 s it is about twice the 0.385 s dash length,
-	/// leaving roughly 0.37 s of penalty after each dash.
+	/// At 0.75 s the cooldown is about twice the 0.385 s dash length, leaving roughly 0.37 s of
+	/// penalty after each dash.
 	/// </summary>
 	float m_DashCD = 0.75f;
 	private AudioSource source;
