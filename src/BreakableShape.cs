@@ -732,7 +732,7 @@ public class BreakableShape : DynamicShape
         Vector2 ret = Vector2.zero;
         foreach (Vector2 v in a_Points)
             ret += v;
-        ret /= (float)a_Points.Count;
+        ret /= a_Points.Count;
         return ret;
    }
 

@@ -110,7 +110,7 @@ public class DynamicShape : MonoBehaviour
             {
                 // Evenly spaced angles. Example: 4 sides with offset 45 gives 45, 135, 225 and 315
                 // degrees at radius size.
-                float angle = 360f / (float)numberOfSides * (float)i + angleOffset;
+                float angle = 360f / numberOfSides * i + angleOffset;
                 angle *= Mathf.Deg2Rad;
 
                 Vector2 temp = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * size;

@@ -98,13 +98,13 @@ public class MenuScreen : MonoBehaviour {
 			
 			// The banner button spans the full screen width and takes its height from the texture,
 			// so greenlightTexture must be assigned.
-			if (GUI.Button (new Rect (0, 0, (float)Screen.width, (float)greenlightTexture.height), "Our next game is on Greenlight!")) {
+			if (GUI.Button (new Rect (0, 0, Screen.width, greenlightTexture.height), "Our next game is on Greenlight!")) {
 				Application.OpenURL ("http://greenlight.nextgame.example");
 				greenlightClicked = true;
 			}
 			// The texture is drawn after the button so it appears on top, shifted 256 pixels right
 			// of centre.
-			GUI.DrawTexture (new Rect (Screen.width*0.5f - greenlightTexture.width*0.5f + 256, 0, (float)greenlightTexture.width, (float)greenlightTexture.height), greenlightTexture);
+			GUI.DrawTexture (new Rect (Screen.width*0.5f - greenlightTexture.width*0.5f + 256, 0, greenlightTexture.width, greenlightTexture.height), greenlightTexture);
 		}
 	}
 }

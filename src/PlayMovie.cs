@@ -54,7 +54,7 @@ public class PlayMovie : MonoBehaviour {
 		// orthographic size 5 gives w = 1.
 		float w = Camera.main.orthographicSize / 5.0f;
 		
-		transform.localScale = new Vector3(Camera.main.aspect*w, 1, (float)_mt.height / (float)_mt.width * Camera.main.aspect * w);
+		transform.localScale = new Vector3(Camera.main.aspect*w, 1, (float)_mt.height / _mt.width * Camera.main.aspect * w);
 		
 		if((_mt.isPlaying==false) || Input.anyKeyDown)
 		{
