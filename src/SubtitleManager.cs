@@ -53,22 +53,21 @@ public class SubtitleManager : MonoBehaviour {
 			mOffsetText.anchor = TextAnchor.LowerCenter;
 			mOffsetText.fontSize = 20;
 
-			float mfOffsetScale = m_cfOffsetScale;
 			if (i == 0)
 			{
-				mOffsetText.pixelOffset = new Vector2(mfOffsetScale, 5.0f);
+				mOffsetText.pixelOffset = new Vector2(m_cfOffsetScale, 5.0f);
 			}
 			else if (i == 1)
 			{
-				mOffsetText.pixelOffset = new Vector2(-mfOffsetScale, 5.0f);
+				mOffsetText.pixelOffset = new Vector2(-m_cfOffsetScale, 5.0f);
 			}
 			else if (i == 2)
 			{
-				mOffsetText.pixelOffset = new Vector2(0.0f, 5.0f + mfOffsetScale);
+				mOffsetText.pixelOffset = new Vector2(0.0f, 5.0f + m_cfOffsetScale);
 			}
 			else if (i == 3)
 			{
-				mOffsetText.pixelOffset = new Vector2(0.0f, 5.0f - mfOffsetScale);
+				mOffsetText.pixelOffset = new Vector2(0.0f, 5.0f - m_cfOffsetScale);
 			}
 
 			offsetTexts.Add(mOffsetText);
