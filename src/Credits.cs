@@ -22,9 +22,8 @@ public class Credits : MonoBehaviour {
 		if( m_fTimer < pauseTime )
 			return;
 
-		float moveAmount = m_ScrollSpeed;
 		// Move the credits
-		transform.Translate (0, moveAmount * Time.deltaTime, 0);
+		transform.Translate (0, m_ScrollSpeed * Time.deltaTime, 0);
 
 		bool bChangeScene = false;
 		if (Input.anyKeyDown)
