@@ -606,10 +606,7 @@ public class BreakableShape : DynamicShape
 
         for (int i = 0; i < points.Count; ++i)
         {
-            Vector3 a1 = Vector3.zero;
-             
-
-            a1 = new Vector3(points[i].x, points[i].y, 0);
+            Vector3 a1 = new Vector3(points[i].x, points[i].y, 0);
             a1 = Shape.gameObject.transform.localToWorldMatrix.MultiplyPoint(a1);
             a1.y = 0;
 
