@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Paths, the enemy and the friendly (J10 to J12), in level1.
+/// Paths, the enemy and the friendly, in level1.
 /// </summary>
 public class AITests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The effects a Trigger runs: objects (J15), looks (J16) and outcomes (J17), in the example's scenes.
+/// The effects a Trigger runs: objects, looks and outcomes, in the example's scenes.
 /// </summary>
 public class EffectTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Menus and flow (J1 to J6), from the example's scenes.
+/// Menus and flow, from the example's scenes.
 /// </summary>
 public class MenuTests : EngineTest
 {

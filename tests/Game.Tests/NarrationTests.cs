@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Narration and subtitles (J18, J19).
+/// Narration and subtitles.
 /// </summary>
 public class NarrationTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The player's controls in level1 (J7).
+/// The player's controls in level1.
 /// </summary>
 public class PlayerTests : EngineTest
 {

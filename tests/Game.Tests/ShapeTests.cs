@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shapes and breaking (J8, J9), in level1.
+/// Shapes and breaking, in level1.
 /// </summary>
 public class ShapeTests : EngineTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Music, commentary and collision sounds (J20 to J22), in the example's scenes.
+/// Music, commentary and collision sounds, in the example's scenes.
 /// </summary>
 public class SoundTests : EngineTest
 {

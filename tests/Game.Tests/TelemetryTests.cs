@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Telemetry and playtest reporting (J26, J27).
+/// Telemetry and playtest reporting.
 /// </summary>
 public class TelemetryTests : EngineTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Trigger and its causes (J13, J14), in the example's scenes.
+/// Trigger and its causes, in the example's scenes.
 /// </summary>
 public class TriggerTests : EngineTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Checkpoints, score and the small behaviours (J23 to J25), in the example's scenes.
+/// Checkpoints, score and the small behaviours, in the example's scenes.
 /// </summary>
 public class WorldTests : EngineTest
 {
